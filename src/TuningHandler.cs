@@ -57,6 +57,7 @@ public class TuningHandler : BMBSingleton<TuningHandler> {
 
 	public void setCarGameObject (GameObject car) {
 		tc = car.GetComponent<TuningController>();
+		selectedCarIndex = Showroom.Instance.carIndex;
 		sf.target = flyingTarget;
 		oc.target = car.transform;
 

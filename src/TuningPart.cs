@@ -25,7 +25,7 @@ public class TuningPart : MonoBehaviour {
 		// Scene 0 is the showroom, which holds the browsed car; other scenes use the saved car
 		// index.
 		if (Application.loadedLevel == 0) {
-			carIndex = ShowroomHandler.Instance.carIndex;
+			carIndex = Showroom.Instance.carIndex;
 		} else {
 			carIndex = PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix()+"CarIndex");
 		}
@@ -85,7 +85,7 @@ public class TuningPart : MonoBehaviour {
 	public void ApplyColorValues() {
 		int carIndex = 0;
 		if (Application.loadedLevel == 0) {
-			carIndex = ShowroomHandler.Instance.carIndex;
+			carIndex = Showroom.Instance.carIndex;
 		} else {
 			carIndex = PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix()+"CarIndex");
 		}
@@ -123,7 +123,7 @@ public class TuningPart : MonoBehaviour {
 		
 		int carIndex = 0;
 		if (Application.loadedLevel == 0) {
-			carIndex = ShowroomHandler.Instance.carIndex;
+			carIndex = Showroom.Instance.carIndex;
 		} else {
 			carIndex = PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix()+"CarIndex");
 		}

@@ -1,0 +1,4 @@
+using UnityEngine;
+
+public class BMBSingleton<T> : ALRORIOSingleton<T> where T : MonoBehaviour {
+}

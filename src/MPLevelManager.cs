@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MPLevelManager : ALRORIOSingleton<MPLevelManager> {
+
+	public GameObject[] mpLevels;
+	public int selectedLevelIndex;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MP_GameManager : MonoBehaviour {
+
+	public float timeSinceStart;
+	public bool disconnectQuit;
+
+	void Update () {
+		timeSinceStart += Time.deltaTime;
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MenuLevelManager : ALRORIOSingleton<MenuLevelManager> {
+
+	public int unlockedLevelCount;
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// The player's boost: gathered from pick-ups, spent at once by the nitro button.
+/// </summary>
+public class PlayerHandler : MonoBehaviour {
+
+	public float currentBoost;
+	public GameObject boostParticles;
+
+	public void DoSuperBoost () {
+		if (currentBoost <= 0) {
+			return;
+		}
+		GetComponent<Rigidbody>().AddForce(transform.forward * currentBoost, ForceMode.Impulse);
+		currentBoost = 0;
+		StartCoroutine(ShowBoostParticles());
+	}
+
+	IEnumerator ShowBoostParticles () {
+		boostParticles.SetActive(true);
+		yield return new WaitForSeconds(1f);
+		boostParticles.SetActive(false);
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TankShellFire : MonoBehaviour {
+
+	public float shellForce;
+}

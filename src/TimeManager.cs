@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TimeManager : ALRORIOSingleton<TimeManager> {
+
+	public bool isGamePaused;
+}
