@@ -31,16 +31,23 @@ public static class Build
 
 	/// <summary>
 	/// Gives each unset inspector reference of an engine type a blank object named after its field,
-	/// under the component's object.
+	/// under the component's object; unset arrays, lists and strings are empty, as a scene file
+	/// holds them. The fields named to leave stay empty.
 	/// </summary>
-	public static T Fill<T>(T component) where T : Component
+	public static T Fill<T>(T component, params string[] leave) where T : Component
 	{
 		foreach (FieldInfo f in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 		{
 			Type type = f.FieldType;
-			if (f.GetValue(component) != null || type.Namespace == null || !type.Namespace.StartsWith("UnityEngine"))
+			if (f.GetValue(component) != null || Array.IndexOf(leave, f.Name) >= 0)
 				continue;
-			if (type == typeof(GameObject))
+			if (type.IsArray)
+				f.SetValue(component, Array.CreateInstance(type.GetElementType(), 0));
+			else if (type.IsGenericType || type == typeof(string))
+				f.SetValue(component, type == typeof(string) ? "" : Activator.CreateInstance(type));
+			else if (type.Namespace == null || !type.Namespace.StartsWith("UnityEngine"))
+				continue;
+			else if (type == typeof(GameObject))
 				f.SetValue(component, Label(f.Name, component.transform));
 			else if (type == typeof(Transform))
 				f.SetValue(component, Make(f.Name, component.transform).transform);

@@ -9,15 +9,17 @@ public static class Scenes
 
 	public static void Register()
 	{
-		Engine.AddScene(0, "MainMenu", MainMenu.Build);
+		Engine.AddScene(0, "MainMenu", MainMenu.Create);
+		for (int i = 0; i < Arenas.Length; i++)
+			Engine.AddScene(2 + i, Arenas[i], Arena.Create);
 	}
 
 	/// <summary>What every scene holds: the car list, the ad service and the music.</summary>
-	public static AudioSource Common()
+	public static AudioSource Common(bool garage)
 	{
 		VehicleList list = Build.Add<VehicleList>("VehicleList");
 		list.prefsPrefix = Prefix;
-		list.playerCars = new GameObject[0];
+		list.playerCars = Cars.PlayerCars(garage);
 		list.opponentCars = new GameObject[0];
 		Build.Add<AdManager>("AdManager");
 		GameObject music = Build.Make("Soundtracks");

@@ -1,0 +1,131 @@
+// The car prefabs that VehicleList holds: the player's cars (0, the tank, fires a gun; 1, the buggy,
+// a laser) and the opponents, with the parts their scripts look up.
+using System.Linq;
+using EVP;
+using PicaVoxel;
+using UnityEngine;
+
+public static class Cars
+{
+	public static readonly string[] ModuleTypes = { "Ammo", "Armor", "Engine", "Special", "Weapon" };
+
+	/// <summary>The garage's cars also carry the TuningController that registers with its TuningHandler.</summary>
+	public static GameObject[] PlayerCars(bool garage)
+	{
+		GameObject bullet = Build.Make("Bullet");
+		bullet.AddComponent<csGunBullet>();
+		bullet.AddComponent<Rigidbody>();
+		Engine.MakePrefab(bullet);
+		return new[] { Player("Tank", 8, bullet, null, garage), Player("Buggy", 6, null, "Laser", garage) };
+	}
+
+	static GameObject Player(string name, int size, GameObject bullet, string laser, bool garage)
+	{
+		GameObject car = Build.Make(name);
+		car.AddComponent<Rigidbody>();
+		if (garage)
+			Build.Fill(car.AddComponent<TuningController>());
+		car.AddComponent<VoxelVehicleModules>();
+
+		Volume body = Voxels(car.transform, "Body", size);
+		body.tag = "PicaVoxelVolume";
+		body.transform.FindChild("Frame").gameObject.layer = LayerMask.NameToLayer("PlayerBody");
+		GameObject chassis = Build.Make("Chassis", car.transform);
+		chassis.tag = "Chasis";
+		chassis.layer = LayerMask.NameToLayer("PlayerBody");
+		chassis.AddComponent<Collider>();
+		chassis.AddComponent<MeshRenderer>().materials = new[] { Paint(), new Material { name = "Glass", shader = new Shader { name = "Standard" } } };
+		Build.Make("BosstDummy", car.transform, 0, 1, 0);
+		Build.Make("CoM", car.transform, 0, 0.5f, 0);
+
+		VoxelDamageManager damage = car.AddComponent<VoxelDamageManager>();
+		damage.isPlayer = true;
+		damage.totalHP = 150;
+		damage.voxelVolume = body;
+		car.AddComponent<VoxelCharacterParts>().ignoreDamageManager = false;
+
+		Turret_CS turret = Turret(car.transform, bullet, laser);
+		turret.isPlayer = true;
+		car.AddComponent<VehicleWeaponModule>().isPooling = bullet != null;
+		Build.Fill(car.GetComponent<VehicleWeaponModule>());
+		TankUpgrades upgrades = car.AddComponent<TankUpgrades>();
+		upgrades.turret = turret;
+		upgrades.tsf = turret.GetComponentInChildren<TankShellFire>();
+
+		VehicleController vehicle = car.AddComponent<VehicleController>();
+		vehicle.wheels = Enumerable.Range(0, 4).Select(i => new Wheel { wheelTransform = Build.Make("Wheel" + i, car.transform, i % 2 - 0.5f, 0, i / 2 - 0.5f).transform }).ToArray();
+		foreach (Wheel wheel in vehicle.wheels)
+			wheel.wheelTransform.gameObject.AddComponent<MeshRenderer>();
+
+		foreach (string type in ModuleTypes)
+		{
+			Build.Make(type + "Mount", car.transform).tag = type + "Module";
+			Build.Make(type + "View", car.transform, 0, 2, -3).tag = type + "CamTarget";
+		}
+		Parts(car.transform, "Spoiler", 300, false, "SpoilerLow", "SpoilerHigh");
+		Parts(car.transform, "Rims", 200, true, "RimsSport", "RimsChrome");
+
+		car.AddComponent<PlayerHandler>().boostParticles = Build.Label("BoostParticles", car.transform, false);
+		BlobFollow blob = car.AddComponent<BlobFollow>();
+		blob.isPlayer = true;
+		blob.blob = Build.Make("Blob", car.transform);
+		blob.blob.AddComponent<Projector>().material = new Material { name = "Shadow" };
+		LightsSiren siren = car.AddComponent<LightsSiren>();
+		siren.sirenOn = laser == null;
+		siren.flashLightsOn = laser != null;
+		siren.lightGroup1 = new[] { Build.Add<Light>("SirenRed", car.transform) };
+		siren.lightGroup2 = new[] { Build.Add<Light>("SirenBlue", car.transform) };
+		siren.headLights = new[] { Build.Add<Light>("HeadLight", car.transform) };
+		SmartCollider collider = Build.Add<SmartCollider>("FrontCollider", car.transform);
+		collider.gameObject.AddComponent<MeshCollider>();
+		collider.isFront = true;
+		collider.chunkContainer = Build.Make("Chunks", car.transform);
+		foreach (string chunk in new[] { "ChunkRear", "ChunkFront" })
+			Build.Add<MeshFilter>(chunk, collider.chunkContainer.transform).sharedMesh = new Mesh { name = chunk + "Mesh" };
+
+		Engine.MakePrefab(car);
+		return car;
+	}
+
+	/// <summary>A part of a car: a Volume whose child Frame holds a cube of voxels and is hit through HitDetection.</summary>
+	public static Volume Voxels(Transform car, string name, int size, float z = 0)
+	{
+		Volume volume = Build.Add<Volume>(name, car, 0, 0.5f, z);
+		GameObject frame = Build.Make("Frame", volume.transform);
+		frame.AddComponent<Frame>().Fill(size, size - 2, size + 2, 100);
+		frame.AddComponent<Collider>();
+		frame.AddComponent<HitDetection>();
+		return volume;
+	}
+
+	/// <summary>A turret whose gun carries, under "TurretUpper", a gun firing the bullet or a laser.</summary>
+	public static Turret_CS Turret(Transform car, GameObject bullet, string laser)
+	{
+		Turret_CS turret = Build.Add<Turret_CS>("Turret", car, 0, 1, 0);
+		turret.tag = "Turret";
+		turret.isLaser = laser != null;
+		turret.gun = Build.Make("Gun", turret.transform, 0, 0.3f, 0).transform;
+		GameObject upper = Build.Make("TurretUpper", turret.gun, 0, 0, 1);
+		upper.tag = "TurretUpper";
+		upper.AddComponent<TankShellFire>();
+		if (laser == null)
+			upper.AddComponent<csGun>().Bullet = bullet.transform;
+		else
+			upper.AddComponent<csLaserFireController>().ContinueLaser = new[] { Build.Add<csLaser_ContinueFiring>(laser, upper.transform) };
+		return turret;
+	}
+
+	static void Parts(Transform car, string slot, int price, bool firstPartEnabled, params string[] parts)
+	{
+		TuningPart part = Build.Add<TuningPart>(slot, car);
+		part.partChangePrice = price;
+		part.firstPartEnabled = firstPartEnabled;
+		foreach (string p in parts)
+			Build.Add<MeshRenderer>(p, part.transform).materials = new[] { Paint() };
+	}
+
+	static Material Paint()
+	{
+		return new Material { name = "CarPaint", shader = new Shader { name = "dorveTia/Car Paint" } };
+	}
+}
