@@ -10,6 +10,7 @@ public static class Scenes
 	public static void Register()
 	{
 		Engine.AddScene(0, "MainMenu", MainMenu.Create);
+		Engine.AddScene(1, "VoxelEditor", VoxelEditor.Create);
 		for (int i = 0; i < Arenas.Length; i++)
 			Engine.AddScene(2 + i, Arenas[i], Arena.Create);
 	}
