@@ -21,13 +21,13 @@ public static class Cars
 
 	static GameObject Player(string name, int size, GameObject bullet, string laser, bool garage)
 	{
-		GameObject car = Build.Make(name);
+		GameObject car = Build.Label(name, null);
 		car.AddComponent<Rigidbody>();
 		if (garage)
 			Build.Fill(car.AddComponent<TuningController>());
 		car.AddComponent<VoxelVehicleModules>();
 
-		Volume body = Voxels(car.transform, "Body", size);
+		Volume body = Voxels(car.transform, "Body", size, "Frame");
 		body.tag = "PicaVoxelVolume";
 		body.transform.FindChild("Frame").gameObject.layer = LayerMask.NameToLayer("PlayerBody");
 		GameObject chassis = Build.Make("Chassis", car.transform);
@@ -44,7 +44,8 @@ public static class Cars
 		damage.voxelVolume = body;
 		car.AddComponent<VoxelCharacterParts>().ignoreDamageManager = false;
 
-		Turret_CS turret = Turret(car.transform, bullet, laser);
+		Turret_CS turret = Turret(car.transform, "Turret", "Gun", bullet, laser);
+		turret.tag = "Turret";
 		turret.isPlayer = true;
 		car.AddComponent<VehicleWeaponModule>().isPooling = bullet != null;
 		Build.Fill(car.GetComponent<VehicleWeaponModule>());
@@ -87,24 +88,66 @@ public static class Cars
 		return car;
 	}
 
-	/// <summary>A part of a car: a Volume whose child Frame holds a cube of voxels and is hit through HitDetection.</summary>
-	public static Volume Voxels(Transform car, string name, int size, float z = 0)
+	/// <summary>
+	/// The opponents: voxel cars whose body has a front and a rear part to hit, with an AI driver,
+	/// a health bar and a turret that fires at the player.
+	/// </summary>
+	public static GameObject[] Opponents()
 	{
-		Volume volume = Build.Add<Volume>(name, car, 0, 0.5f, z);
-		GameObject frame = Build.Make("Frame", volume.transform);
-		frame.AddComponent<Frame>().Fill(size, size - 2, size + 2, 100);
-		frame.AddComponent<Collider>();
-		frame.AddComponent<HitDetection>();
+		GameObject shell = Build.Make("Shell");
+		shell.AddComponent<csGuidedMissile>();
+		shell.AddComponent<Rigidbody>();
+		Engine.MakePrefab(shell);
+		return new[] { Opponent("Raider", shell), Opponent("Brute", shell) };
+	}
+
+	static GameObject Opponent(string name, GameObject shell)
+	{
+		GameObject car = Build.Label(name, null);
+		car.tag = "OtherPlayerCar";
+		car.AddComponent<Rigidbody>();
+		car.AddComponent<SAICSmartAICar>();
+		Volume body = Voxels(car.transform, "Body", 6, "Front", "Rear");
+		VoxelDamageManager damage = car.AddComponent<VoxelDamageManager>();
+		damage.totalHP = 200;
+		damage.voxelVolume = body;
+		damage.hpCanvas = Build.Make("HPCanvas", car.transform, 0, 2, 0);
+		HealthBar_AI bar = damage.hpCanvas.AddComponent<HealthBar_AI>();
+		bar.vdm = damage;
+		bar.aislider = damage.hpCanvas.AddComponent<UnityEngine.UI.Slider>();
+		Build.Fill(damage);
+		foreach (GameObject effect in new[] { damage.explosionParticle, damage.fireParticle, damage.smokeParticle })
+			effect.SetActive(false);
+		car.AddComponent<VoxelCharacterParts>().ignoreDamageManager = false;
+		Turret(car.transform, "AITurret", "Turret", shell, null).isPlayer = false;
+		Build.Make("CoM", car.transform, 0, 0.5f, 0);
+		Engine.MakePrefab(car);
+		return car;
+	}
+
+	/// <summary>
+	/// A Volume whose child Frames, one a named part, each hold a block of voxels centred on the part
+	/// and are hit through HitDetection.
+	/// </summary>
+	public static Volume Voxels(Transform car, string name, int size, params string[] parts)
+	{
+		Volume volume = Build.Add<Volume>(name, car, 0, 0.5f, 0);
+		for (int i = 0; i < parts.Length; i++)
+		{
+			GameObject frame = Build.Make(parts[i], volume.transform, 0, 0, parts.Length == 1 ? 0 : 0.6f - 1.2f * i);
+			frame.AddComponent<Frame>().Fill(size, size - 2, size, 100);
+			frame.AddComponent<Collider>();
+			frame.AddComponent<HitDetection>();
+		}
 		return volume;
 	}
 
 	/// <summary>A turret whose gun carries, under "TurretUpper", a gun firing the bullet or a laser.</summary>
-	public static Turret_CS Turret(Transform car, GameObject bullet, string laser)
+	static Turret_CS Turret(Transform car, string name, string gunName, GameObject bullet, string laser)
 	{
-		Turret_CS turret = Build.Add<Turret_CS>("Turret", car, 0, 1, 0);
-		turret.tag = "Turret";
+		Turret_CS turret = Build.Add<Turret_CS>(name, car, 0, 1, 0);
 		turret.isLaser = laser != null;
-		turret.gun = Build.Make("Gun", turret.transform, 0, 0.3f, 0).transform;
+		turret.gun = Build.Make(gunName, turret.transform, 0, 0.3f, 0).transform;
 		GameObject upper = Build.Make("TurretUpper", turret.gun, 0, 0, 1);
 		upper.tag = "TurretUpper";
 		upper.AddComponent<TankShellFire>();

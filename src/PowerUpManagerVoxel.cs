@@ -58,6 +58,7 @@ public class PowerUpManagerVoxel : MonoBehaviour
         }
         if (useHealth)
         {
+            InvokeRepeating("GenerateHealth", 5, spawnDelay);
         }
         vam = GetComponent<VoxelArenaManager>();
 
@@ -143,6 +144,41 @@ public class PowerUpManagerVoxel : MonoBehaviour
     {
         currentBombs--;
 
+    }
+    void GenerateCoins()
+    {
+        if (currentCoins >= maxCoins)
+            return;
+
+        coinSpawnPosition = new Transform[coinSpawnPositions.childCount - currentCoins];
+        int ind = 0;
+
+        foreach (Transform trans in coinSpawnPositions)
+        {
+            if (trans.childCount == 0)
+            {
+                coinSpawnPosition[ind] = trans;
+                ind++;
+            }
+        }
+
+        int pickup = Random.Range(0, coins.Length - 1);
+        int pos = Random.Range(0, coinSpawnPosition.Length - 1);
+
+        GameObject pow = (GameObject)Instantiate(coins[pickup], coinSpawnPosition[pos].transform.position, coinSpawnPosition[pos].transform.rotation);
+        pow.transform.parent = coinSpawnPosition[pos].transform;
+        currentCoins++;
+
+    }
+
+    /// <summary>
+    /// Coin counterpart of BombPowerUp: frees a slot for GenerateCoins and pays the coin's value
+    /// into the round.
+    /// </summary>
+    public void CoinCollected(GameObject g)
+    {
+        currentCoins--;
+        vam.UpdateScore(g.GetComponent<PowerUpVoxel>().coinValue);
     }
     void GenerateHealth()
     {
