@@ -65,6 +65,56 @@ public static class Arena
 		HealthBar_AI truckBar = Build.Add<HealthBar_AI>("TruckHP", truck.transform);
 		truckBar.isVoxel = false;
 		truckBar.aislider = truckBar.gameObject.AddComponent<Slider>();
+
+		Build.Add<VoxelModuleManager>("ModuleManager");
+		Build.Add<NitroUp>("NitroButton", hud).mainCamera = CameraRig();
+		Build.Add<TankLockTarget>("LockButton", hud);
+		SloMoCamUI slowMotion = Build.Fill(Build.Add<SloMoCamUI>("SloMoCam", hud));
+		slowMotion.bgImg.SetActive(false);
+		slowMotion.textLabel.SetActive(false);
+		slowMotion.enabled = false;
+		Checkpoints();
+		Target();
+		GameObject floor = Build.Make("Floor", null, 0, -2, 0);
+		floor.tag = "MapFloor";
+		floor.AddComponent<Collider>();
+	}
+
+	// The player's camera: a perspective and an orthographic camera, and the views CameraSwitch steps through.
+	static Camera CameraRig()
+	{
+		CameraSwitch rig = Build.Add<CameraSwitch>("CameraRig");
+		rig.gameObject.AddComponent<EVP.VehicleCameraController>();
+		rig.persCamera = Build.Make("PerspectiveCamera", rig.transform);
+		rig.orthCamera = Build.Make("OrthographicCamera", rig.transform);
+		rig.orthCamera.AddComponent<Camera>();
+		rig.camSettings = new[] {
+			new CamSwitchSettings { camDistance = 12, camHeight = 6, viewHeightRatio = 0.5f, targetTag = "Player" },
+			new CamSwitchSettings { camDistance = 8, camHeight = 3, viewHeightRatio = 0.7f, targetTag = "Chasis" },
+			new CamSwitchSettings { camDistance = 30, camHeight = 30, viewHeightRatio = 1, camMode = CamSwitchSettings.CamMode.Orthographic, targetTag = "Player" }
+		};
+		return rig.persCamera.AddComponent<Camera>();
+	}
+
+	static void Checkpoints()
+	{
+		CheckpointManager manager = Build.Add<CheckpointManager>("CheckpointManager");
+		manager.LevelCheckpoints = Points("Checkpoint", 3, 30);
+		foreach (Transform checkpoint in manager.LevelCheckpoints)
+			Build.Add<MeshRenderer>("Marker", checkpoint);
+		Build.Fill(manager);
+	}
+
+	// A target to shoot at: its volume's frame is blown out around each hit by the root's exploder.
+	static void Target()
+	{
+		GameObject target = Build.Label("Target", null);
+		target.transform.position = new Vector3(-15, 0, 15);
+		PicaVoxel.Exploder exploder = Build.Add<PicaVoxel.Exploder>("Exploder", target.transform);
+		exploder.ExplosionRadius = 0.3f;
+		exploder.ValueFilter = 128;
+		exploder.ignoreDM = true;
+		Cars.Voxels<TargetVoxelHandler>(target.transform, "TargetBody", 6, "TargetFrame");
 	}
 
 	// A parent at the arena's centre with its points on a circle around it.

@@ -27,7 +27,7 @@ public static class Cars
 			Build.Fill(car.AddComponent<TuningController>());
 		car.AddComponent<VoxelVehicleModules>();
 
-		Volume body = Voxels(car.transform, "Body", size, "Frame");
+		Volume body = Voxels<HitDetection>(car.transform, "Body", size, "Frame");
 		body.tag = "PicaVoxelVolume";
 		body.transform.FindChild("Frame").gameObject.layer = LayerMask.NameToLayer("PlayerBody");
 		GameObject chassis = Build.Make("Chassis", car.transform);
@@ -107,7 +107,7 @@ public static class Cars
 		car.tag = "OtherPlayerCar";
 		car.AddComponent<Rigidbody>();
 		car.AddComponent<SAICSmartAICar>();
-		Volume body = Voxels(car.transform, "Body", 6, "Front", "Rear");
+		Volume body = Voxels<HitDetection>(car.transform, "Body", 6, "Front", "Rear");
 		VoxelDamageManager damage = car.AddComponent<VoxelDamageManager>();
 		damage.totalHP = 200;
 		damage.voxelVolume = body;
@@ -127,9 +127,9 @@ public static class Cars
 
 	/// <summary>
 	/// A Volume whose child Frames, one a named part, each hold a block of voxels centred on the part
-	/// and are hit through HitDetection.
+	/// and are hit through the Hit component.
 	/// </summary>
-	public static Volume Voxels(Transform car, string name, int size, params string[] parts)
+	public static Volume Voxels<Hit>(Transform car, string name, int size, params string[] parts) where Hit : Component
 	{
 		Volume volume = Build.Add<Volume>(name, car, 0, 0.5f, 0);
 		for (int i = 0; i < parts.Length; i++)
@@ -137,7 +137,7 @@ public static class Cars
 			GameObject frame = Build.Make(parts[i], volume.transform, 0, 0, parts.Length == 1 ? 0 : 0.6f - 1.2f * i);
 			frame.AddComponent<Frame>().Fill(size, size - 2, size, 100);
 			frame.AddComponent<Collider>();
-			frame.AddComponent<HitDetection>();
+			frame.AddComponent<Hit>();
 		}
 		return volume;
 	}
@@ -145,7 +145,7 @@ public static class Cars
 	/// <summary>A turret whose gun carries, under "TurretUpper", a gun firing the bullet or a laser.</summary>
 	static Turret_CS Turret(Transform car, string name, string gunName, GameObject bullet, string laser)
 	{
-		Turret_CS turret = Build.Add<Turret_CS>(name, car, 0, 1, 0);
+		Turret_CS turret = Build.Add<Turret_CS>(name, car, 0, 1.5f, 0);
 		turret.isLaser = laser != null;
 		turret.gun = Build.Make(gunName, turret.transform, 0, 0.3f, 0).transform;
 		GameObject upper = Build.Make("TurretUpper", turret.gun, 0, 0, 1);
