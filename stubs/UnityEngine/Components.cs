@@ -110,12 +110,10 @@ namespace UnityEngine
 	public class Collision
 	{
 		public ContactPoint[] contacts;
-		public GameObject gameObject;
 
-		internal Collision(Vector3 point, GameObject other)
+		internal Collision(Vector3 point)
 		{
 			contacts = new[] { new ContactPoint { point = point } };
-			gameObject = other;
 		}
 	}
 

@@ -136,7 +136,7 @@ namespace UnityEngine
 		/// <summary>What the physics reports when the other object hits obj: the contact is at obj's collider.</summary>
 		public static void Collide(GameObject obj, GameObject other)
 		{
-			Send(obj, "OnCollisionEnter", new Collision(obj.transform.position, other));
+			Send(obj, "OnCollisionEnter", new Collision(obj.transform.position));
 		}
 
 		public static void Step(int frames = 1)
