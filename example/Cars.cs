@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static class Cars
 {
-	public static readonly string[] ModuleTypes = { "Ammo", "Armor", "Engine", "Special", "Weapon" };
+	static readonly string[] ModuleTypes = { "Ammo", "Armor", "Engine", "Special", "Weapon" };
 
 	/// <summary>The garage's cars also carry the TuningController that registers with its TuningHandler.</summary>
 	public static GameObject[] PlayerCars(bool garage)

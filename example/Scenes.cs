@@ -5,7 +5,7 @@ using UnityEngine;
 public static class Scenes
 {
 	public const string Prefix = "VVC_";
-	public static readonly string[] Arenas = { "GameSceneSP_Speed", "GameSceneSP", "GameScene", "GameSceneMP", "FreeDrive" };
+	static readonly string[] Arenas = { "GameSceneSP_Speed", "GameSceneSP", "GameScene", "GameSceneMP", "FreeDrive" };
 
 	public static void Register()
 	{

@@ -12,7 +12,7 @@ public class ArenaTests
 	static VoxelDamageManager PlayerDamage { get { return Player.GetComponent<VoxelDamageManager>(); } }
 
 	/// <summary>A match on "Level 2" whose saved difficulty lets at most two opponents out at a time.</summary>
-	public static void Match(Action savedPrefs = null)
+	internal static void Match(Action savedPrefs = null)
 	{
 		Play.Scene("GameSceneSP", () => {
 			PlayerPrefs.SetString(Play.Key("SelectedLevelGameObjectName"), "Level 2");
