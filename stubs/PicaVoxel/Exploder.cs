@@ -25,7 +25,7 @@ namespace PicaVoxel
 		{
 			int removed = 0;
 			foreach (Volume volume in Engine.Tree(transform.root.gameObject).SelectMany(g => g.components).OfType<Volume>().ToArray())
-				foreach (Frame frame in Engine.Tree(volume.gameObject).SelectMany(g => g.components).OfType<Frame>())
+				foreach (Frame frame in volume.Frames())
 					removed += frame.Explode(transform.position, ExplosionRadius, ValueFilter);
 			if (!ignoreDM)
 				transform.root.SendMessage("AddDestroyedChunks", removed, SendMessageOptions.DontRequireReceiver);
