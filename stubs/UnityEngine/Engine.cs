@@ -149,7 +149,6 @@ namespace UnityEngine
 		{
 			frame++;
 			Time.Advance(FrameTime);
-			keysDown.Clear();
 			keysDown.UnionWith(pressed);
 			pressed.Clear();
 			GameObject[] live = Live().ToArray();
