@@ -40,6 +40,9 @@ public static class Program
 			case "axis" when words.Length == 3:
 				CrossPlatformInputManager.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
 				break;
+			case "tap" when words.Length == 3:
+				Engine.Tap(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
+				break;
 			case "wait" when words.Length == 2:
 				Engine.Step((int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) / Engine.FrameTime) - 1);
 				break;
@@ -61,7 +64,7 @@ public static class Program
 			case "quit":
 				return false;
 			default:
-				Console.WriteLine("Commands: click <object> <method> [argument], key <KeyCode>, axis <name> <value>, wait <seconds>, trigger <object> <other>, collide <object> <other>, screen, prefs, quit");
+				Console.WriteLine("Commands: click <object> <method> [argument], key <KeyCode>, axis <name> <value>, tap <x> <y>, wait <seconds>, trigger <object> <other>, collide <object> <other>, screen, prefs, quit");
 				return true;
 		}
 		Engine.Step();

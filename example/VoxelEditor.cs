@@ -10,7 +10,8 @@ public static class VoxelEditor
 
 		VoxelEditorManager editor = Build.Add<VoxelEditorManager>("VoxelEditorManager");
 		editor.spawnPoint = Build.Make("SpawnPoint", null, 0, 0, 5).transform;
-		editor.mainCam = Build.Add<Camera>("MainCamera", null, 0, 2, -5);
+		// Level with the spawned car's body, so the screen's centre meets it.
+		editor.mainCam = Build.Add<Camera>("MainCamera", null, 0, 0.5f, -5);
 		editor.orbitCam = editor.mainCam.gameObject.AddComponent<bl_CameraOrbit>();
 		editor.lta = Build.Add<LeanTapActions>("LeanTapActions");
 		editor.vca = Build.Add<VoxelClickActions>("VoxelClickActions");

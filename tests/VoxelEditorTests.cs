@@ -43,6 +43,51 @@ public class VoxelEditorTests
 	}
 
 	[Fact]
+	public void TapsOnTheCarEditItsDesignWhichIsSavedOpenedAgainAndReloadedFromThePrefab()
+	{
+		Play.Scene("VoxelEditor");
+		Vector3 front = new Vector3(0, 0.5f, 4.65f), behind = new Vector3(0, 0.5f, 4.75f);
+		Editor.ToggleClickAction();
+		Engine.Tap(640, 360);
+		Engine.Step();
+		Assert.Equal(VoxelState.Inactive, Editor.eoVolume.GetVoxelAtWorldPosition(front).Value.State);
+		Editor.ToggleClickAction();
+		Editor.SetActiveColor("255,0,0");
+		Engine.Tap(640, 360);
+		Engine.Step();
+		Assert.Equal(Color.red, Editor.eoVolume.GetVoxelAtWorldPosition(behind).Value.Color);
+		Editor.ToggleClickAction();
+		Editor.SetActiveColor("0,0,255");
+		Engine.Tap(640, 360);
+		Engine.Step();
+		Assert.Equal(VoxelState.Active, Editor.eoVolume.GetVoxelAtWorldPosition(front).Value.State);
+		Assert.Equal(new Color(0, 0, 1), Editor.eoVolume.GetVoxelAtWorldPosition(front).Value.Color);
+		string saved = PlayerPrefs.GetString("savedVoxelDataHex_0");
+		Assert.Equal(Design(), saved);
+
+		Engine.Load("VoxelEditor");
+		Engine.Step();
+		Assert.Equal(saved, Design());
+		Editor.ReloadOriginalData();
+		Engine.Step(2);
+		Assert.Equal(PlayerPrefs.GetString("originalVoxelDataHex_0"), Design());
+	}
+
+	[Fact]
+	public void ATapBesideTheCarChangesAndSavesNothing()
+	{
+		Play.Scene("VoxelEditor");
+		string design = Design();
+		Editor.ToggleClickAction();
+		Engine.Tap(0, 0);
+		Engine.Step();
+		Assert.Equal(design, Design());
+		Assert.False(PlayerPrefs.HasKey("savedVoxelDataHex_0"));
+	}
+
+	static string Design() { return Editor.ByteArrayToHex(Editor.eoFrame.ToCompressedByteArray()); }
+
+	[Fact]
 	public void ToolsCycleAndToggle()
 	{
 		Play.Scene("VoxelEditor");

@@ -5,7 +5,24 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class Camera : Behaviour { }
+	public struct Ray
+	{
+		public Vector3 origin, direction;
+	}
+
+	/// <summary>A perspective camera with a 60 degree field of view on a 1280 by 720 screen.</summary>
+	public class Camera : Behaviour
+	{
+		const float FieldOfView = 60f, ScreenWidth = 1280f, ScreenHeight = 720f;
+
+		/// <summary>The ray from the camera through that pixel; the screen's centre looks straight ahead.</summary>
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			float halfHeight = (float)System.Math.Tan(FieldOfView * System.Math.PI / 360);
+			var view = new Vector3((position.x / ScreenWidth * 2 - 1) * halfHeight * ScreenWidth / ScreenHeight, (position.y / ScreenHeight * 2 - 1) * halfHeight, 1);
+			return new Ray { origin = transform.position, direction = (transform.rotation * view).normalized };
+		}
+	}
 
 	public class Light : Behaviour
 	{

@@ -30,6 +30,8 @@ namespace UnityEngine
 		static readonly Dictionary<string, MethodInfo[]> methods = new Dictionary<string, MethodInfo[]>();
 		static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
 		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+		static bool clicked;
+		internal static bool mouseDown;
 		static bool loading;
 		static int pendingLoad = -1;
 		internal static long frame;
@@ -127,6 +129,13 @@ namespace UnityEngine
 			pressed.Add(key);
 		}
 
+		/// <summary>Clicks the left mouse button at that screen point for the next frame.</summary>
+		public static void Tap(float x, float y)
+		{
+			Input.mousePosition = new Vector3(x, y, 0);
+			clicked = true;
+		}
+
 		/// <summary>What the physics reports when the other object's collider enters obj's trigger.</summary>
 		public static void Trigger(GameObject obj, GameObject other)
 		{
@@ -151,6 +160,8 @@ namespace UnityEngine
 			Time.Advance(FrameTime);
 			keysDown.UnionWith(pressed);
 			pressed.Clear();
+			mouseDown = clicked;
+			clicked = false;
 			GameObject[] live = Live().ToArray();
 			foreach (MonoBehaviour mb in Behaviours(live))
 			{
@@ -198,6 +209,7 @@ namespace UnityEngine
 				}
 			}
 			keysDown.Clear();
+			mouseDown = false;
 			if (pendingLoad >= 0)
 			{
 				int index = pendingLoad;

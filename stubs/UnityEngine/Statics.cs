@@ -144,6 +144,14 @@ namespace UnityEngine
 		{
 			return Engine.keysDown.Contains(key);
 		}
+
+		/// <summary>Where the host last clicked, in pixels from the screen's bottom left.</summary>
+		public static Vector3 mousePosition { get; internal set; }
+
+		public static bool GetMouseButtonDown(int button)
+		{
+			return button == 0 && Engine.mouseDown;
+		}
 	}
 
 	public static class QualitySettings
