@@ -40,7 +40,8 @@ public static class Arena
 		vam.minimap = Build.Add<MiniMap>("MiniMap", hud);
 		vam.spawnPositionsParent = Points("SpawnPosition", 4, 20);
 		vam.inactivePosition = Build.Make("InactivePosition", null, 0, -50, 0).transform;
-		vam.maxPoolSize = 6;
+		// As many cars as the most opponents the settings allow (Hard's 7; the opponent count goes to 9).
+		vam.maxPoolSize = 9;
 		vam.spawnDelay = 5;
 		Build.Fill(vam, "dmgCounterLabel");
 
@@ -57,7 +58,7 @@ public static class Arena
 		pickups.coins = new[] { Pickup("CoinPickup", p => { p.isCoin = true; p.coinValue = 50; }) };
 		Build.Fill(pickups, "powerUpLabel");
 
-		// An opponent without voxels: its damage manager counts parts that came off.
+		// An opponent without voxels: its damage manager counts parts that its collisions took off.
 		DamageManager truck = Build.Label("Truck", null).AddComponent<DamageManager>();
 		truck.transform.position = new Vector3(15, 0, 15);
 		truck.totalParts = 4;
@@ -101,7 +102,11 @@ public static class Arena
 		CheckpointManager manager = Build.Add<CheckpointManager>("CheckpointManager");
 		manager.LevelCheckpoints = Points("Checkpoint", 3, 30);
 		foreach (Transform checkpoint in manager.LevelCheckpoints)
+		{
 			Build.Add<MeshRenderer>("Marker", checkpoint);
+			checkpoint.gameObject.AddComponent<Collider>();
+			checkpoint.tag = "Checkpoint";
+		}
 		Build.Fill(manager);
 	}
 

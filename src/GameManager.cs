@@ -15,7 +15,8 @@ public class GameManager : ALRORIOSingleton<GameManager> {
 
 	/// <summary>
 	/// The round's cash goes into the saved coins; a dead player loses the difficulty's share of
-	/// it, and a surviving player's cash is kept as the best round when it is at least the saved one.
+	/// it, and a surviving player's cash is kept as the best round when it is at least the saved one,
+	/// and the results box shows it.
 	/// </summary>
 	public void EndGame(string reason) {
 		Debug.Log("Game over: " + reason);
@@ -37,5 +38,7 @@ public class GameManager : ALRORIOSingleton<GameManager> {
 		PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "PlayerCoins", PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix() + "PlayerCoins") + roundCash);
 
 		MenuHandlerGameplay.Instance.EnableMenu(MenuHandlerGameplay.Instance.gameoverCanvas);
+		if (!vam.playerDied)
+			FindObjectOfType<MagicBox>().DisplayScore(roundCash);
 	}
 }

@@ -172,8 +172,8 @@ public class PowerUpManagerVoxel : MonoBehaviour
     }
 
     /// <summary>
-    /// Coin counterpart of BombPowerUp: frees a slot for GenerateCoins and pays the coin's value
-    /// into the round.
+    /// Coin counterpart of BombPowerUp: frees a slot for GenerateCoins and scores the coin's value
+    /// through UpdateScore, so a 50 coin adds 25 times the cash modifier.
     /// </summary>
     public void CoinCollected(GameObject g)
     {

@@ -43,7 +43,7 @@ public class ArenaTests
 		Assert.Equal("Level 2", ALRORIOSingleton<SimulatorManager>.I.currentLevelName);
 		Assert.False(Menu.musicSource.enabled);
 		Assert.True(Menu.soundsOn);
-		Assert.Equal(6, Vam.allAiTransforms.Length);
+		Assert.Equal(9, Vam.allAiTransforms.Length);
 		Assert.All(Vam.allAiTransforms, t => Assert.False(t.gameObject.activeSelf));
 		Play.Seconds(0.6f);
 		Assert.Equal(7, Vam.maxOpponents);
@@ -91,7 +91,9 @@ public class ArenaTests
 		PlayerDamage.destroyedChunks = 90;
 		Engine.Trigger(Live(Pickups.powerPositions).Single(), Chassis);
 		Engine.Trigger(Live(Pickups.healthPositions).Single(), Chassis);
-		Engine.Trigger(Live(Pickups.coinSpawnPositions).Single(), Chassis);
+		GameObject coin = Live(Pickups.coinSpawnPositions).Single();
+		Engine.Trigger(coin, Chassis);
+		Engine.Trigger(coin, Chassis);
 		GameObject bomb = Live(Pickups.bombSpawnPositions).Single();
 		Player.transform.position = bomb.transform.position + new Vector3(1, 0, 0);
 		Engine.Trigger(bomb, Chassis);
@@ -154,15 +156,21 @@ public class ArenaTests
 	}
 
 	[Fact]
-	public void OpponentWithoutVoxelsIsTakenOutWhenItsPartsAreOff()
+	public void OpponentWithoutVoxelsLosesAPartAHitAndIsTakenOutWhenTheyAreOff()
 	{
 		Match();
 		DamageManager truck = Play.Get<DamageManager>("Truck");
 		Engine.Step(20);
-		truck.detachedParts = 3;
+		for (int i = 0; i < 3; i++)
+			Engine.Collide(truck.gameObject, Chassis);
 		Engine.Step();
 		Assert.Equal(1f, Play.Get<UnityEngine.UI.Slider>("TruckHP").value);
-		truck.detachedParts = 4;
+		truck.useDeform = true;
+		Player.GetComponent<Rigidbody>().velocity = new Vector3(3, 0, 4);
+		Engine.Collide(truck.gameObject, Chassis);
+		Assert.Equal(5f, truck.currentDamage);
+		truck.useDeform = false;
+		Engine.Collide(truck.gameObject, Chassis);
 		Engine.Step(2);
 		Assert.False(truck.gameObject.activeSelf);
 		Assert.Equal(1, ALRORIOSingleton<SimulatorManager>.I.GetComponent<ArenaEndlessManager>().deadOpponentCount);
@@ -213,7 +221,6 @@ public class ArenaTests
 		Play.Seconds(3);
 		Assert.True(Engine.Find("MenuButton").activeSelf);
 
-		Play.Get<MagicBox>("MagicBox").DisplayScore(60);
 		Assert.False(Engine.Find("looseLabel").activeSelf);
 		Assert.Equal("60", Play.Get<UnityEngine.UI.Text>("Total").text);
 	}
@@ -251,6 +258,7 @@ public class ArenaTests
 		Assert.Equal(penalty, Play.Get<UnityEngine.UI.Text>("HighScore").text);
 		Assert.Equal(Color.red, Play.Get<UnityEngine.UI.Text>("HighScore").color);
 		Assert.Equal(alert, Play.Get<HighScoreInfo>("HighScore").highScoreAlert.text);
+		Assert.False(Engine.Find("winLabel").activeSelf);
 	}
 
 	[Fact]

@@ -254,7 +254,7 @@ public class VehiclePartsTests : IDisposable
 	}
 
 	[Fact]
-	public void CheckpointsStartAtTheSpawnHiddenAndCountUpToTheLast()
+	public void CheckpointsStartAtTheSpawnHiddenAndTheCarPassingThemCountsUpToTheLast()
 	{
 		Match(0, 100);
 		CheckpointManager checkpoints = Play.Get<CheckpointManager>("CheckpointManager");
@@ -262,7 +262,7 @@ public class VehiclePartsTests : IDisposable
 		Assert.Equal(3, checkpoints.totalCheckPoints);
 		Assert.All(checkpoints.checkpoints.Skip(1), c => Assert.False(c.GetComponentInChildren<MeshRenderer>().enabled));
 		for (int i = 0; i < 5; i++)
-			checkpoints.UpdateCheckpointIndex();
+			Engine.Trigger(checkpoints.checkpoints[1 + i % 3].gameObject, GameObject.FindGameObjectWithTag("Chasis"));
 		Assert.Equal(3, checkpoints.lastSpotPassedIndex);
 	}
 

@@ -127,10 +127,12 @@ namespace UnityEngine
 	public class Collision
 	{
 		public ContactPoint[] contacts;
+		public Vector3 relativeVelocity;
 
-		internal Collision(Vector3 point)
+		internal Collision(Vector3 point, Vector3 velocity)
 		{
 			contacts = new[] { new ContactPoint { point = point } };
+			relativeVelocity = velocity;
 		}
 	}
 

@@ -136,16 +136,45 @@ namespace UnityEngine
 			clicked = true;
 		}
 
-		/// <summary>What the physics reports when the other object's collider enters obj's trigger.</summary>
+		/// <summary>
+		/// What the physics reports when the other object's collider enters obj's trigger: each side
+		/// hears of the other's collider, and so does the Rigidbody's object each collider moves with.
+		/// A disabled collider or an inactive object takes no part.
+		/// </summary>
 		public static void Trigger(GameObject obj, GameObject other)
 		{
-			Send(obj, "OnTriggerEnter", other.GetComponent<Collider>());
+			Collider trigger = obj.GetComponent<Collider>(), entering = other.GetComponent<Collider>();
+			if (!Touchable(trigger) || !Touchable(entering))
+				return;
+			foreach (var side in new[] { new KeyValuePair<GameObject, Collider>(obj, entering), new KeyValuePair<GameObject, Collider>(other, trigger) })
+			{
+				Send(side.Key, "OnTriggerEnter", side.Value);
+				Rigidbody body = Body(side.Key);
+				if (body != null && body.gameObject != side.Key)
+					Send(body.gameObject, "OnTriggerEnter", side.Value);
+			}
+		}
+
+		static bool Touchable(Collider c)
+		{
+			return c != null && c.enabled && IsLive(c.gameObject) && c.gameObject.activeInHierarchy;
 		}
 
 		/// <summary>What the physics reports when the other object hits obj: the contact is at obj's collider.</summary>
 		public static void Collide(GameObject obj, GameObject other)
 		{
-			Send(obj, "OnCollisionEnter", new Collision(obj.transform.position));
+			Rigidbody mine = Body(obj), theirs = Body(other);
+			Vector3 velocity = (theirs != null ? theirs.velocity : Vector3.zero) - (mine != null ? mine.velocity : Vector3.zero);
+			Send(obj, "OnCollisionEnter", new Collision(obj.transform.position, velocity));
+		}
+
+		// The Rigidbody that the object moves with: its own or its nearest parent's.
+		static Rigidbody Body(GameObject g)
+		{
+			for (Transform t = g.transform; t != null; t = t.parent)
+				if (t.GetComponent<Rigidbody>() != null)
+					return t.GetComponent<Rigidbody>();
+			return null;
 		}
 
 		public static void Step(int frames = 1)
