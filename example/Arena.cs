@@ -18,7 +18,7 @@ public static class Arena
 		SceneVehicleSpawner spawner = Build.Add<SceneVehicleSpawner>("SceneVehicleSpawner", null, 0, 0, -10);
 		spawner.startingPosition = Build.Make("StartingPosition", spawner.transform, 0, 0.5f, 0).transform;
 
-		MenuHandlerGameplay menu = Build.Add<MenuHandlerGameplay>("GameplayMenu");
+		MenuHandlerGameplay menu = Build.Add<MenuHandlerGameplay>("MenuHandlerGameplay");
 		menu.gameplayCanvas = Build.Label("gameplayCanvas", menu.transform);
 		Transform hud = menu.gameplayCanvas.transform;
 		menu.reloadLabel = Build.Add<Slider>("reloadLabel", hud);

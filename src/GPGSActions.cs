@@ -92,6 +92,7 @@ public class GPGSActions : ALRORIOSingleton<GPGSActions>
 	 */
 	public void ShowShare(string url)
 	{
+		Application.OpenURL(url);
 	}
 
 	/**
@@ -222,6 +223,7 @@ public class GPGSActions : ALRORIOSingleton<GPGSActions>
 	 */
 	public void QuitMatchMainMenu()
 	{
+		Application.LoadLevel("MainMenu");
 	}
 
 	/**

@@ -130,7 +130,7 @@ public class MenuHandlerGameplay : MonoBehaviour {
 		}
 	    
 	    public void showAdFromPauseMainMenu() {
-			
+			ALRORIOSingleton<AdManager>.I.DisplayInterstitial();
 		}
 		
 		void showAdPause() {

@@ -313,6 +313,11 @@ public class ArenaTests
 	public void RestartMainMenuAndEscapeLeaveTheMatch()
 	{
 		Match();
+		ALRORIOSingleton<GPGSActions>.I.QuitMatchMainMenu();
+		Engine.Step();
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+
+		Match();
 		GameObject before = Player;
 		Menu.RestartScene();
 		Play.Seconds(0.7f);
@@ -325,6 +330,9 @@ public class ArenaTests
 		Play.Seconds(1.1f);
 		Assert.Contains("Game over: Fail", Play.Log);
 		Assert.False(ALRORIOSingleton<GameManager>.I.inGame);
+		int shown = Play.Log.Length;
+		Menu.showAdFromPauseMainMenu();
+		Assert.Contains("Ad: interstitial shown", Play.Log.Substring(shown));
 
 		Menu.MainMenu();
 		Play.Seconds(0.7f);

@@ -244,6 +244,8 @@ public class MainMenuTests
 		Play.Scene("MainMenu");
 		Menu.OpenURL("https://example.com/more-games");
 		Assert.Contains("Opening URL: https://example.com/more-games", Play.Log);
+		ALRORIOSingleton<GPGSActions>.I.ShowShare("https://example.com/share");
+		Assert.Contains("Opening URL: https://example.com/share", Play.Log);
 		Menu.Exit();
 		Assert.True(Engine.QuitRequested);
 	}
