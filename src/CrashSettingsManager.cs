@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Serialization;					//fo serializing and de-serializing the XML	
 using System.Xml.Linq;							// for reading XML with LINQ 
@@ -75,7 +76,7 @@ public class CrashSettingsManager : MonoBehaviour
         {
             currentDifficultyLevelIndex = PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix() + "_difficultyLevel");
             Debug.Log("Difficulty Level (Index/Start()): " + currentDifficultyLevelIndex);
-            var prefsValues = levelOpponentValues[currentDifficultyLevelIndex] + "," + exploderValuesAI[currentDifficultyLevelIndex] + "," + exploderValuesPlayer[currentDifficultyLevelIndex] + "," + cashModifier[currentDifficultyLevelIndex];
+            var prefsValues = levelOpponentValues[currentDifficultyLevelIndex] + "," + exploderValuesAI[currentDifficultyLevelIndex].ToString(CultureInfo.InvariantCulture) + "," + exploderValuesPlayer[currentDifficultyLevelIndex].ToString(CultureInfo.InvariantCulture) + "," + cashModifier[currentDifficultyLevelIndex].ToString(CultureInfo.InvariantCulture);
             PlayerPrefs.SetString(VehicleList.Instance.getPrefsPrefix() + "_difficultyLevelValues", prefsValues);
             Debug.Log("Setting prefs values: " + prefsValues);
         }
@@ -85,7 +86,7 @@ public class CrashSettingsManager : MonoBehaviour
             // Joins the chosen level's four values with commas, in this order: opponents, AI
             // exploder, player exploder, cash modifier. For 5, 1.5, 1 and 0.8 the string is
             // "5,1.5,1,0.8".
-            var prefsValues = levelOpponentValues[currentDifficultyLevelIndex] + "," + exploderValuesAI[currentDifficultyLevelIndex] + "," + exploderValuesPlayer[currentDifficultyLevelIndex] + "," + cashModifier[currentDifficultyLevelIndex];
+            var prefsValues = levelOpponentValues[currentDifficultyLevelIndex] + "," + exploderValuesAI[currentDifficultyLevelIndex].ToString(CultureInfo.InvariantCulture) + "," + exploderValuesPlayer[currentDifficultyLevelIndex].ToString(CultureInfo.InvariantCulture) + "," + cashModifier[currentDifficultyLevelIndex].ToString(CultureInfo.InvariantCulture);
             PlayerPrefs.SetString(VehicleList.Instance.getPrefsPrefix() + "_difficultyLevelValues", prefsValues);
         }
 
@@ -196,7 +197,7 @@ public class CrashSettingsManager : MonoBehaviour
         PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "_difficultyLevel", currentDifficultyLevelIndex);
 
         //set the enemy ammount of units 
-        var prefsValues = levelOpponentValues[currentDifficultyLevelIndex] + "," + exploderValuesAI[currentDifficultyLevelIndex] + "," + exploderValuesPlayer[currentDifficultyLevelIndex] + "," + cashModifier[currentDifficultyLevelIndex];
+        var prefsValues = levelOpponentValues[currentDifficultyLevelIndex] + "," + exploderValuesAI[currentDifficultyLevelIndex].ToString(CultureInfo.InvariantCulture) + "," + exploderValuesPlayer[currentDifficultyLevelIndex].ToString(CultureInfo.InvariantCulture) + "," + cashModifier[currentDifficultyLevelIndex].ToString(CultureInfo.InvariantCulture);
         // Rewritten together with the level index, so the stored values string always matches the
         // stored level.
         PlayerPrefs.SetString(VehicleList.Instance.getPrefsPrefix() + "_difficultyLevelValues", prefsValues);

@@ -277,10 +277,10 @@ public class MenuHandlerGameplay : MonoBehaviour {
 		}
 		
 		/// <summary>
-		/// Flips the saved sound flag; any nonzero saved value counts as on and becomes 0.
+		/// Flips the saved sound flag; a missing or nonzero saved value counts as on and becomes 0.
 		/// </summary>
 		public void EnableSound() {
-            if (PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix () + "PlayerVolume") == 0) {
+            if (PlayerPrefs.HasKey(VehicleList.Instance.getPrefsPrefix () + "PlayerVolume") && PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix () + "PlayerVolume") == 0) {
                 PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix () + "PlayerVolume", 1);
                 AudioListener.volume = 1;
                 soundSprite.sprite = soundsONSprite;
@@ -311,13 +311,13 @@ public class MenuHandlerGameplay : MonoBehaviour {
 		}
 		/// <summary>
 		/// Interstitial is shown 0.2 s after the call and the scene reloads 0.4 s later, giving the
-		/// ad time to open.
+		/// ad time to open; real seconds, so a paused game leaves as quickly.
 		/// </summary>
 		private IEnumerator RestartSceneNoAd(){
 
-			yield return new WaitForSeconds(0.2f);
+			yield return new WaitForSecondsRealtime(0.2f);
 			ALRORIOSingleton<AdManager>.I.DisplayInterstitial();
-			yield return new WaitForSeconds(0.4f);
+			yield return new WaitForSecondsRealtime(0.4f);
 			Application.LoadLevel(Application.loadedLevelName);
 		}
 		
@@ -328,9 +328,9 @@ public class MenuHandlerGameplay : MonoBehaviour {
 		
 		private IEnumerator MainMenuNoAd(){
 			
-			yield return new WaitForSeconds(0.2f);
+			yield return new WaitForSecondsRealtime(0.2f);
 			ALRORIOSingleton<AdManager>.I.DisplayInterstitial();
-			yield return new WaitForSeconds(0.4f);
+			yield return new WaitForSecondsRealtime(0.4f);
 			Application.LoadLevel("MainMenu");
 		}
 		

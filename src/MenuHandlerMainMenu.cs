@@ -187,9 +187,8 @@ public class MenuHandlerMainMenu : MonoBehaviour {
 
 			DisplayingGUI();
 	    	
-	    	// Escape opens the exit menu only when the showroom, upgrade and customize rooms are
-	    	// closed.
-	    	if(Input.GetKeyDown(KeyCode.Escape) && !showroomMenuOn && !upgradeMenuOn && !customizeMenuOn && !upgradeMenuOn){
+	    	// Escape opens the exit menu only when the showroom and every room are closed.
+	    	if(Input.GetKeyDown(KeyCode.Escape) && !showroomMenuOn && !upgradeMenuOn && !customizeMenuOn && !weaponMenuOn && !tuningMenuOn && !tankMenuOn){
 	    			
 	    			StartCoroutine(ShowExitDelayed());
 	    		
@@ -316,16 +315,13 @@ public class MenuHandlerMainMenu : MonoBehaviour {
         }
         
          
-        /// <summary>
-        /// Turning music on writes the sound button's colour block into the music button.
-        /// </summary>
         public void EnableMusic() {
             if (PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix () + "MusicVolume") == 0) {
                 PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix () + "MusicVolume", 1);
                 musicSource.enabled = true;	
                 //MusicButton
-                soundColors.normalColor = soundOnColor;
-                musicButton.colors = soundColors;
+                musicColors.normalColor = soundOnColor;
+                musicButton.colors = musicColors;
                 musicOn = true;
                 
             } else {
@@ -521,15 +517,15 @@ public class MenuHandlerMainMenu : MonoBehaviour {
 		}
 		
 		/// <summary>
-		/// Saves playerCoins + 1500 but leaves playerCoins itself, so the label shows the old total
-		/// until reloaded.
+		/// Adds 1500 to playerCoins and saves the new total.
 		/// </summary>
 		public void EarnVirtualItem(bool successful) {
 	
 			 if(successful){
 
 				
-				PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix () + "PlayerCoins", playerCoins + 1500);
+				playerCoins += 1500;
+				PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix () + "PlayerCoins", playerCoins);
 				
 				
 				 

@@ -89,8 +89,8 @@ public class PowerUpManagerVoxel : MonoBehaviour
             }
         }
 
-        int pickup = Random.Range(0, powerUps.Length - 1);
-        int pos = Random.Range(0, powerPosition.Length - 1);
+        int pickup = Random.Range(0, powerUps.Length);
+        int pos = Random.Range(0, ind);
 
         GameObject pow = (GameObject)Instantiate(powerUps[pickup], powerPosition[pos].transform.position, powerPosition[pos].transform.rotation);
         pow.transform.parent = powerPosition[pos].transform;
@@ -128,8 +128,8 @@ public class PowerUpManagerVoxel : MonoBehaviour
             }
         }
 
-        int pickup = Random.Range(0, bombs.Length - 1);
-        int pos = Random.Range(0, bombSpawnPosition.Length - 1);
+        int pickup = Random.Range(0, bombs.Length);
+        int pos = Random.Range(0, ind);
 
         GameObject pow = (GameObject)Instantiate(bombs[pickup], bombSpawnPosition[pos].transform.position, bombSpawnPosition[pos].transform.rotation);
         pow.transform.parent = bombSpawnPosition[pos].transform;
@@ -162,8 +162,8 @@ public class PowerUpManagerVoxel : MonoBehaviour
             }
         }
 
-        int pickup = Random.Range(0, coins.Length - 1);
-        int pos = Random.Range(0, coinSpawnPosition.Length - 1);
+        int pickup = Random.Range(0, coins.Length);
+        int pos = Random.Range(0, ind);
 
         GameObject pow = (GameObject)Instantiate(coins[pickup], coinSpawnPosition[pos].transform.position, coinSpawnPosition[pos].transform.rotation);
         pow.transform.parent = coinSpawnPosition[pos].transform;
@@ -201,8 +201,8 @@ public class PowerUpManagerVoxel : MonoBehaviour
             }
         }
 
-        int pickup = Random.Range(0, healths.Length - 1);
-        int pos = Random.Range(0, healthPosition.Length - 1);
+        int pickup = Random.Range(0, healths.Length);
+        int pos = Random.Range(0, ind);
 
         GameObject pow = (GameObject)Instantiate(healths[pickup], healthPosition[pos].transform.position, healthPosition[pos].transform.rotation);
         pow.transform.parent = healthPosition[pos].transform;

@@ -12,10 +12,10 @@ public class TankUpgrades : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		vc = GetComponent<EVP.VehicleController>();
-		int carIndex = 0;
+		int carIndex = PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix()+"CarIndex");
 		float currentSpeedUpgradeValue = 0f;
 
-		// Speed is always read from car index 0, while force and aim below use the saved CarIndex.
+		// Speed, like force and aim below, is read for the saved CarIndex.
 		if (PlayerPrefs.HasKey(VehicleList.Instance.getPrefsPrefix()+"TankSpeedValue_"+(carIndex).ToString())) {
 			currentSpeedUpgradeValue = PlayerPrefs.GetFloat(VehicleList.Instance.getPrefsPrefix()+"TankSpeedValue_"+(carIndex).ToString());
 		}

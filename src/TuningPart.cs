@@ -209,7 +209,7 @@ public class TuningPart : MonoBehaviour {
 
 		int cc = 0;
 		foreach (Transform child in transform) {
-			if (firstPartEnabled && cc == 0) {
+			if (firstPartEnabled && cc == 0 && activePartIndex == 999) {
 				child.gameObject.SetActive(true);
 			}
 			if (child.gameObject.activeInHierarchy) {

@@ -38,6 +38,7 @@ public class Turret_CS : MonoBehaviour
 	public float timer;				/**<Timer for rate of fire / cooldown. */
 	public bool isCooling;			/**<Turret on cooldown boolean. */
 	public bool finishedCooling;	/**<Turret finished cooling. */
+	private bool isFiring;			/**<A shot is under way until EndFiring ends it. */
 	private PlayerHandler ph;		/**<Quick access to PlayerHandler for target identification. */
 	private GameObject crossHair;	/**<Player crosshair quick access for position evaluation. */
 	public float currentTargetDistance;	/**<Quick access current target squared magnitude distance. */
@@ -147,12 +148,13 @@ public class Turret_CS : MonoBehaviour
 					} else {
 						// While cooling, timer counts up to timerLimit before the next shot is
 						// allowed.
-						if (!isCooling) {
+						if (!isCooling && !isFiring) {
 							if (!isLaser) {
 								aiGun.WeaponFire ();
 							} else {
 								aiLaser.firing = true;
 							}
+							isFiring = true;
 							StartCoroutine (EndFiring ());
 						} else {
 							timer += Time.deltaTime;
@@ -202,6 +204,7 @@ public class Turret_CS : MonoBehaviour
 			aiLaser.firing = false;
 		}
 
+		isFiring = false;
 		isCooling = true;
 		timer = 0f;
 	}
@@ -257,14 +260,15 @@ public class Turret_CS : MonoBehaviour
 
 		if (vam.activeAiTransforms.Length > 0) {
 			// distanceArray shares indices with activeAiTransforms, which lets m below map back to
-			// the vehicle.
+			// the vehicle; a dead vehicle counts as infinitely far.
 			float[] distanceArray = new float[vam.activeAiTransforms.Length];
 			int j = 0;
 			foreach (Transform aiTransform in vam.activeAiTransforms) {
-				distanceArray [j] = (aiTransform.position - transform.position).sqrMagnitude;
+				distanceArray [j] = aiTransform.GetComponent<VoxelDamageManager> ().isDead ? float.PositiveInfinity : (aiTransform.position - transform.position).sqrMagnitude;
 				j++;
 			}
 			float minDistance = MinValue (distanceArray);
+			currentTargetDistance = minDistance;
 			int index = 0;
 			int m = 0;
 			foreach (float distance in distanceArray) {

@@ -231,9 +231,7 @@ public class VoxelArenaManager : MonoBehaviour {
 	
 	void ActivateNewOpponent(GameObject g)
 	{
-		// The exclusive upper bound means the last spawn point in the current array is never
-		// picked.
-		int rnd = Random.Range(0,spawnPositions.Length - 1);
+		int rnd = Random.Range(0,spawnPositions.Length);
 		g.transform.position = spawnPositions[rnd].position;
 		g.transform.rotation = spawnPositions[rnd].rotation;
 
@@ -285,7 +283,7 @@ public class VoxelArenaManager : MonoBehaviour {
 			// cash multiplier; fewer than four fields throws here.
 			string[] temp = difficultyLevelValues.Split(',');
 			maxOpponents = int.Parse(temp[0]);
-			cashModifier = float.Parse(temp[3]);
+			cashModifier = float.Parse(temp[3], System.Globalization.CultureInfo.InvariantCulture);
 			
 			currentDifficultyLevelIndex = PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix() +"_difficultyLevel");
 			Debug.Log("Difficulty Level (VoxelArenaManager/Start()): " + currentDifficultyLevelIndex);
@@ -407,8 +405,8 @@ public class VoxelArenaManager : MonoBehaviour {
 	public void UpdateOppCounter(int amount)
 	{
 		deadOpponentCount += amount;
-		// Every call at or past the limit starts another end-game coroutine.
-		if(deadOpponentCount >= maxTotalOpponents)
+		// The first call at or past the limit, while the match runs, starts the end-game coroutine.
+		if(deadOpponentCount >= maxTotalOpponents && ALRORIOSingleton<GameManager>.I.inGame)
 		{
 			StartCoroutine(GameOverByReachingMaxOpponents());
 		}

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -35,6 +37,7 @@ public class ArenaTests
 			PlayerPrefs.SetInt(Play.Key("_difficultyLevel"), 2);
 			PlayerPrefs.SetInt(Play.Key("MusicVolume"), 0);
 		});
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 
 		Assert.Equal("Buggy(Clone)", Player.name);
 		Assert.Equal("Player", Player.tag);
@@ -106,6 +109,36 @@ public class ArenaTests
 		Assert.Equal(0, Pickups.currentPowerups + Pickups.currentHealth + Pickups.currentCoins + Pickups.currentBombs);
 		Play.Seconds(0.6f);
 		Assert.Empty(Live(Pickups.powerPositions));
+	}
+
+	// Spawns a pickup, notes its point and prefab, and frees the point again, forty times.
+	static HashSet<string> SpawnedOneAtATime(string generate, Transform points, Action freed)
+	{
+		HashSet<string> seen = new HashSet<string>();
+		for (int i = 0; i < 40; i++)
+		{
+			Pickups.SendMessage(generate);
+			GameObject pickup = Live(points).Single();
+			seen.Add(pickup.transform.parent.name);
+			seen.Add(pickup.name);
+			UnityEngine.Object.Destroy(pickup);
+			freed();
+			Engine.Step();
+		}
+		return seen;
+	}
+
+	[Fact]
+	public void PickupsSpawnOnEveryFreePointFromEveryPrefab()
+	{
+		Match();
+		Pickups.powerUps = new[] { Pickups.powerUps[0], Pickups.healths[0] };
+		Assert.Contains("PowerUpPosition2", SpawnedOneAtATime("GeneratePowerUps", Pickups.powerPositions, () => Pickups.currentPowerups--));
+		Assert.Contains("HealthPickup(Clone)", SpawnedOneAtATime("GeneratePowerUps", Pickups.powerPositions, () => Pickups.currentPowerups--));
+		Pickups.bombs = new[] { Pickups.bombs[0], Pickups.coins[0] };
+		HashSet<string> bombs = SpawnedOneAtATime("GenerateBombs", Pickups.bombSpawnPositions, () => Pickups.currentBombs--);
+		Assert.Contains("BombPosition2", bombs);
+		Assert.Contains("CoinPickup(Clone)", bombs);
 	}
 
 	[Fact]
@@ -319,6 +352,7 @@ public class ArenaTests
 
 		Match();
 		GameObject before = Player;
+		Menu.PauseGame();
 		Menu.RestartScene();
 		Play.Seconds(0.7f);
 		Assert.Equal("GameSceneSP", Application.loadedLevelName);

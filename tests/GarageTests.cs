@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -110,6 +111,7 @@ public class GarageTests
 		Assert.Equal("5,1,1,1", PlayerPrefs.GetString(Play.Key("_difficultyLevelValues")));
 		Assert.Equal(12, c.opponentCount);
 
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		c.SetDifficulty(true);
 		c.SetOpponentCountCar(true);
 		c.SetDelayValueSurvival(false);
@@ -194,6 +196,14 @@ public class GarageTests
 		Assert.False(Part("Rims").transform.FindChild("RimsChrome").gameObject.activeSelf);
 		Assert.Equal(0, t.selectedPart.activePartIndex);
 		Assert.True(t.tuningControls.activeSelf);
+
+		t = ShowTunedCar(() => PlayerPrefs.SetInt(Play.Key("_carIndex_1_part_Rims"), 1));
+		t.SelectTunePart("Rims");
+		t.NextPart();
+		t.BackFromTuningBuy();
+		Assert.True(Part("Rims").transform.FindChild("RimsChrome").gameObject.activeSelf);
+		Assert.False(Part("Rims").transform.FindChild("RimsSport").gameObject.activeSelf);
+		Assert.Equal(1, t.selectedPart.activePartIndex);
 	}
 
 	[Fact]

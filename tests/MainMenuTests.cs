@@ -177,6 +177,10 @@ public class MainMenuTests
 		Assert.Equal(100, PlayerPrefs.GetInt(Play.Key("PlayerCoins")));
 		Menu.EarnVirtualItem(true);
 		Assert.Equal(1600, PlayerPrefs.GetInt(Play.Key("PlayerCoins")));
+		Menu.EarnVirtualItem(true);
+		Engine.Step();
+		Assert.Equal(3100, PlayerPrefs.GetInt(Play.Key("PlayerCoins")));
+		Assert.Equal("$3100", Menu.coinsLabel.text);
 		Menu.AddBunchOfCash(5000);
 		Assert.Equal(5000, PlayerPrefs.GetInt(Play.Key("PlayerCoins")));
 	}

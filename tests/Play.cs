@@ -1,5 +1,6 @@
 // Starts a scene as the example does, from fresh saved prefs, and keeps what the game logs.
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -16,6 +17,7 @@ public static class Play
 		PlayerPrefs.DeleteAll();
 		savedPrefs?.Invoke();
 		Time.timeScale = 1f;
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		AudioListener.volume = 1f;
 		log = new StringWriter();
 		Console.SetOut(log);

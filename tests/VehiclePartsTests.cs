@@ -72,6 +72,14 @@ public class VehiclePartsTests : IDisposable
 		near.GetComponent<VoxelDamageManager>().isDead = true;
 		Play.Seconds(0.5f);
 		Assert.Same(far, PlayerTurret.target);
+
+		// The dead one first in the list and nearest: the living one further off is still chosen.
+		near.position = Player.transform.position + new Vector3(0, 0, 30);
+		near.GetComponent<VoxelDamageManager>().isDead = false;
+		far.position = Player.transform.position + new Vector3(5, 0, 0);
+		far.GetComponent<VoxelDamageManager>().isDead = true;
+		Play.Seconds(0.5f);
+		Assert.Same(near, PlayerTurret.target);
 	}
 
 	[Fact]
@@ -111,7 +119,7 @@ public class VehiclePartsTests : IDisposable
 		Play.Seconds(3.2f);
 		Assert.Equal("CoM", turret.target.name);
 		Assert.Same(Player.transform, turret.target.root);
-		Assert.True(gun.BulletAmmo > 0 || gun.ReloadDelay > 0);
+		Assert.Equal(1, gun.BulletAmmo);
 		Play.Seconds(1);
 		Assert.True(turret.isCooling);
 		int frames = 0;
@@ -217,6 +225,12 @@ public class VehiclePartsTests : IDisposable
 		});
 		Play.Seconds(0.2f);
 		Assert.Equal(0f, Player.GetComponentInChildren<TankShellFire>().shellForce);
+
+		Match(1, 100, () => {
+			PlayerPrefs.SetFloat(Play.Key("TankSpeedValue_0"), 35);
+			PlayerPrefs.SetFloat(Play.Key("TankSpeedValue_1"), 40);
+		});
+		Assert.Equal(40f, Player.GetComponent<EVP.VehicleController>().maxSpeedForward);
 	}
 
 	[Fact]

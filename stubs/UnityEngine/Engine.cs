@@ -226,7 +226,7 @@ namespace UnityEngine
 			{
 				if (co.done || co.owner.destroyed || !co.owner.gameObject.activeInHierarchy)
 					coroutines.Remove(co);
-				else if (frame >= co.resumeFrame && Time.now >= co.resumeAt - 1e-6)
+				else if (frame >= co.resumeFrame && (co.realtime ? Time.realNow : Time.now) >= co.resumeAt - 1e-6)
 					Advance(co);
 			}
 			foreach (var d in doomed.ToArray())
@@ -372,7 +372,9 @@ namespace UnityEngine
 				return;
 			}
 			var wait = co.routine.Current as WaitForSeconds;
-			co.resumeAt = wait != null ? Time.now + wait.seconds : 0;
+			var real = co.routine.Current as WaitForSecondsRealtime;
+			co.realtime = real != null;
+			co.resumeAt = wait != null ? Time.now + wait.seconds : co.realtime ? Time.realNow + real.seconds : 0;
 			co.resumeFrame = frame + 1;
 		}
 

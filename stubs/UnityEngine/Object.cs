@@ -214,6 +214,7 @@ namespace UnityEngine
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
 		internal double resumeAt;
+		internal bool realtime;
 		internal long resumeFrame;
 		internal bool done;
 	}
@@ -223,6 +224,16 @@ namespace UnityEngine
 		internal readonly float seconds;
 
 		public WaitForSeconds(float seconds)
+		{
+			this.seconds = seconds;
+		}
+	}
+
+	public sealed class WaitForSecondsRealtime
+	{
+		internal readonly float seconds;
+
+		public WaitForSecondsRealtime(float seconds)
 		{
 			this.seconds = seconds;
 		}

@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static double now, levelStart;
+		internal static double now, realNow, levelStart;
 		static float scale = 1f, delta;
 
 		public static float time { get { return (float)now; } }
@@ -21,6 +21,7 @@ namespace UnityEngine
 		{
 			delta = frameTime * scale;
 			now += delta;
+			realNow += frameTime;
 		}
 	}
 
