@@ -133,8 +133,9 @@ public class ArenaTests
 	{
 		Match();
 		Pickups.powerUps = new[] { Pickups.powerUps[0], Pickups.healths[0] };
-		Assert.Contains("PowerUpPosition2", SpawnedOneAtATime("GeneratePowerUps", Pickups.powerPositions, () => Pickups.currentPowerups--));
-		Assert.Contains("HealthPickup(Clone)", SpawnedOneAtATime("GeneratePowerUps", Pickups.powerPositions, () => Pickups.currentPowerups--));
+		HashSet<string> powerUps = SpawnedOneAtATime("GeneratePowerUps", Pickups.powerPositions, () => Pickups.currentPowerups--);
+		Assert.Contains("PowerUpPosition2", powerUps);
+		Assert.Contains("HealthPickup(Clone)", powerUps);
 		Pickups.bombs = new[] { Pickups.bombs[0], Pickups.coins[0] };
 		HashSet<string> bombs = SpawnedOneAtATime("GenerateBombs", Pickups.bombSpawnPositions, () => Pickups.currentBombs--);
 		Assert.Contains("BombPosition2", bombs);
