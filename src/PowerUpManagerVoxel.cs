@@ -92,7 +92,7 @@ public class PowerUpManagerVoxel : MonoBehaviour
         int pickup = Random.Range(0, powerUps.Length);
         int pos = Random.Range(0, ind);
 
-        GameObject pow = (GameObject)Instantiate(powerUps[pickup], powerPosition[pos].transform.position, powerPosition[pos].transform.rotation);
+        GameObject pow = Instantiate(powerUps[pickup], powerPosition[pos].transform.position, powerPosition[pos].transform.rotation);
         pow.transform.parent = powerPosition[pos].transform;
         currentPowerups++;
 
@@ -131,7 +131,7 @@ public class PowerUpManagerVoxel : MonoBehaviour
         int pickup = Random.Range(0, bombs.Length);
         int pos = Random.Range(0, ind);
 
-        GameObject pow = (GameObject)Instantiate(bombs[pickup], bombSpawnPosition[pos].transform.position, bombSpawnPosition[pos].transform.rotation);
+        GameObject pow = Instantiate(bombs[pickup], bombSpawnPosition[pos].transform.position, bombSpawnPosition[pos].transform.rotation);
         pow.transform.parent = bombSpawnPosition[pos].transform;
         currentBombs++;
 
@@ -165,7 +165,7 @@ public class PowerUpManagerVoxel : MonoBehaviour
         int pickup = Random.Range(0, coins.Length);
         int pos = Random.Range(0, ind);
 
-        GameObject pow = (GameObject)Instantiate(coins[pickup], coinSpawnPosition[pos].transform.position, coinSpawnPosition[pos].transform.rotation);
+        GameObject pow = Instantiate(coins[pickup], coinSpawnPosition[pos].transform.position, coinSpawnPosition[pos].transform.rotation);
         pow.transform.parent = coinSpawnPosition[pos].transform;
         currentCoins++;
 
@@ -204,7 +204,7 @@ public class PowerUpManagerVoxel : MonoBehaviour
         int pickup = Random.Range(0, healths.Length);
         int pos = Random.Range(0, ind);
 
-        GameObject pow = (GameObject)Instantiate(healths[pickup], healthPosition[pos].transform.position, healthPosition[pos].transform.rotation);
+        GameObject pow = Instantiate(healths[pickup], healthPosition[pos].transform.position, healthPosition[pos].transform.rotation);
         pow.transform.parent = healthPosition[pos].transform;
         currentHealth++;
 
@@ -219,7 +219,7 @@ public class PowerUpManagerVoxel : MonoBehaviour
         {
             // A dropped health pickup is not parented to a spawn point and does not change
             // currentHealth.
-            GameObject pow = (GameObject)Instantiate(healths[0], dropPosition.transform.position, Quaternion.identity);
+            GameObject pow = Instantiate(healths[0], dropPosition.transform.position, Quaternion.identity);
         }
     }
     public void RepairPowerUp()

@@ -19,7 +19,7 @@ public class SceneVehicleSpawner : MonoBehaviour {
 
 	void Awake () {
 		int carIndex = PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix() + "CarIndex");
-		GameObject car = (GameObject)Instantiate(VehicleList.Instance.playerCars[carIndex], startingPosition.position, startingPosition.rotation);
+		GameObject car = Instantiate(VehicleList.Instance.playerCars[carIndex], startingPosition.position, startingPosition.rotation);
 		car.tag = "Player";
 		ALRORIOSingleton<GameManager>.I.playerObject = car;
 	}

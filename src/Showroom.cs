@@ -42,7 +42,7 @@ public class Showroom : MonoBehaviour {
 			Destroy(currentCar);
 		}
 		carIndex = index;
-		currentCar = (GameObject)Instantiate(VehicleList.Instance.playerCars[index], transform.position, transform.rotation);
+		currentCar = Instantiate(VehicleList.Instance.playerCars[index], transform.position, transform.rotation);
 	}
 
 	public void RemoveShowroomRotation () {

@@ -100,7 +100,7 @@ public class Turret_CS : MonoBehaviour
 		if (target != null && !canSeek && isPlayer) {
 			if (target.GetComponent<VoxelDamageManager> ())
 				if (target.GetComponent<VoxelDamageManager> ().isDead == true) {
-					TankLockTarget ltTarget = FindObjectOfType (typeof(TankLockTarget)) as TankLockTarget;
+					TankLockTarget ltTarget = FindObjectOfType<TankLockTarget> ();
 					ltTarget.LockToggleOnClick ();
 					target = null;
 				}
@@ -247,7 +247,7 @@ public class Turret_CS : MonoBehaviour
 				float distance = (target.transform.position - transform.position).sqrMagnitude;
 				if (distance >= maxTargetingDistance * maxTargetingDistance) {
 					canSeek = true;
-					TankLockTarget ltTarget = FindObjectOfType (typeof(TankLockTarget)) as TankLockTarget;
+					TankLockTarget ltTarget = FindObjectOfType<TankLockTarget> ();
 					ltTarget.LockToggleOnClick ();
 				} else {
 					return;

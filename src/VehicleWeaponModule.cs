@@ -267,7 +267,7 @@ public class VehicleWeaponModule : MonoBehaviour
         int i = 0;
         foreach(Transform pb in pooledBullets) 
         {
-            Transform bulletCopy = Instantiate(bullet, bullet.transform.position, bullet.transform.rotation) as Transform;
+            Transform bulletCopy = Instantiate(bullet, bullet.transform.position, bullet.transform.rotation);
             pooledBullets[i] = bulletCopy;
             pooledBullets[i].transform.parent = turret.transform;
             pooledBullets[i].GetComponent<Rigidbody>().isKinematic = true;

@@ -112,7 +112,7 @@ public class VoxelArenaManager : MonoBehaviour {
 			// The upper bound is exclusive, so index maxOpponentMaxIndex is never chosen.
 			int spawnedCarIndex = Random.Range(0,maxOpponentMaxIndex);
 
-			GameObject opponentCar = (GameObject)Instantiate (VehicleList.Instance.opponentCars[spawnedCarIndex],inactivePosition.position,inactivePosition.rotation);
+			GameObject opponentCar = Instantiate (VehicleList.Instance.opponentCars[spawnedCarIndex],inactivePosition.position,inactivePosition.rotation);
 			allAiTransforms[i] = opponentCar.transform;
 			
 			opponentCar.GetComponent<VoxelDamageManager>().poolCarIndex = i;
@@ -133,7 +133,7 @@ public class VoxelArenaManager : MonoBehaviour {
 			yield return new WaitForSeconds(0.1f);	
 			int spawnedCarIndex = Random.Range(0,maxOpponentIndex);
 			
-			GameObject opponentCar = (GameObject)Instantiate (VehicleList.Instance.opponentCars[spawnedCarIndex],inactivePosition.position,inactivePosition.rotation);
+			GameObject opponentCar = Instantiate (VehicleList.Instance.opponentCars[spawnedCarIndex],inactivePosition.position,inactivePosition.rotation);
 			allAiTransforms[i] = opponentCar.transform;
 			MonoBehaviour[] comps = opponentCar.GetComponents<MonoBehaviour>();
 			foreach(MonoBehaviour m in comps)
@@ -196,7 +196,7 @@ public class VoxelArenaManager : MonoBehaviour {
 		// The pick comes from the last inactive snapshot, which RefreshActives refreshes every
 		// second after a 5 s start.
 		int rnd = Random.Range(0,inactiveAiTransforms.Length);
-		GameObject g = (GameObject) inactiveAiTransforms[rnd].gameObject;
+		GameObject g = inactiveAiTransforms[rnd].gameObject;
 		g.GetComponent<VoxelDamageManager>().isActive = true;
 		currentOpponentCount++;
 		int activeCounter = 0;

@@ -87,7 +87,7 @@ public class VoxelEditorManager : ALRORIOSingleton<VoxelEditorManager>
 
         // The prefab is picked by vehicleIndex, so LoadVehicleIndex must run before this
         // instantiation.
-        editingObject = (GameObject)Instantiate(
+        editingObject = Instantiate(
             VehicleList.Instance.playerCars[vehicleIndex],
             spawnPoint.position,
             spawnPoint.rotation);

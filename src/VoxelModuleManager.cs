@@ -271,7 +271,7 @@ public class VoxelModuleManager : MonoBehaviour
             Destroy(t.gameObject);
         }
 
-        currentSpawnedModule = (GameObject)Instantiate(
+        currentSpawnedModule = Instantiate(
             activeModules[modIndex],
             currentModuleTransform.position,
             currentModuleTransform.rotation);

@@ -45,12 +45,7 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Object
 		{
-			return (T)FindObjectOfType(typeof(T));
-		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			return Engine.Live().SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
+			return Engine.Live().SelectMany(g => g.components).OfType<T>().FirstOrDefault();
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object
