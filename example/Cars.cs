@@ -70,7 +70,6 @@ public static class Cars
 		BlobFollow blob = car.AddComponent<BlobFollow>();
 		blob.isPlayer = true;
 		blob.blob = Build.Make("Blob", car.transform);
-		blob.blob.AddComponent<Projector>().material = new Material { name = "Shadow" };
 		LightsSiren siren = car.AddComponent<LightsSiren>();
 		siren.sirenOn = laser == null;
 		siren.flashLightsOn = laser != null;

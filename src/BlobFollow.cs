@@ -20,11 +20,6 @@ public class BlobFollow : MonoBehaviour
         // Unparents the blob so it does not rotate with the vehicle. From then on its position is
         // set by hand in Update.
         blob.transform.parent = null;
-        if (isPlayer)
-        {
-            Projector blobber = blob.gameObject.GetComponent<Projector>();
-            Material x = blobber.material;
-        }
 
     }
 

@@ -474,12 +474,9 @@ public class MenuHandlerMainMenu : MonoBehaviour {
 		}
 		
 		/// <summary>
-		/// Always loads the fixed speed scene; the saved scene index is read but does not choose
-		/// the scene.
+		/// Always loads the fixed speed scene; the saved scene index does not choose the scene.
 		/// </summary>
 		public void StartScene (){
-
-			string selectedLevelIndex = PlayerPrefs.GetString(VehicleList.Instance.getPrefsPrefix () + "SceneIndex");
 
 			StartCoroutine(startSceneDelayed("GameSceneSP_Speed"));
 		}

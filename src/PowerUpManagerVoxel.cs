@@ -219,7 +219,7 @@ public class PowerUpManagerVoxel : MonoBehaviour
         {
             // A dropped health pickup is not parented to a spawn point and does not change
             // currentHealth.
-            GameObject pow = Instantiate(healths[0], dropPosition.transform.position, Quaternion.identity);
+            Instantiate(healths[0], dropPosition.transform.position, Quaternion.identity);
         }
     }
     public void RepairPowerUp()

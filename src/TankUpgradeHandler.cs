@@ -143,12 +143,11 @@ public class TankUpgradeHandler : MonoBehaviour {
 		// Cash and level are rechecked here even though the button is disabled, guarding against
 		// stale UI.
 		if (playerCash >= priceTopSpeed[selectedCarIndex] && currentSpeedUpgradeIndex < maxUpgrades) {
-			int c = currentSpeedUpgradeIndex + 1;
 			currentSpeedUpgradeIndex += 1;
-			Debug.Log(VehicleList.Instance.getPrefsPrefix()+"TankSpeedIndex_"+selectedCarIndex.ToString()+", upgIndex: "+c);
+			Debug.Log(VehicleList.Instance.getPrefsPrefix()+"TankSpeedIndex_"+selectedCarIndex.ToString()+", upgIndex: "+currentSpeedUpgradeIndex);
 			// The new level is saved before coins are taken; both writes happen on every
 			// successful purchase.
-			PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix()+"TankSpeedIndex_"+selectedCarIndex.ToString(), c);
+			PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix()+"TankSpeedIndex_"+selectedCarIndex.ToString(), currentSpeedUpgradeIndex);
 			MenuHandlerMainMenu.Instance.playerCoins -= priceTopSpeed[selectedCarIndex];
 			playerCash = MenuHandlerMainMenu.Instance.playerCoins;
 			PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix()+"PlayerCoins", playerCash);
@@ -158,10 +157,9 @@ public class TankUpgradeHandler : MonoBehaviour {
 	
 	public void UpgradeShootForce () {
 		if (playerCash >= priceShootForce[selectedCarIndex] && currentForceUpgradeIndex < maxUpgrades) {
-			int c = currentForceUpgradeIndex + 1;
 			currentForceUpgradeIndex += 1;
-			Debug.Log(VehicleList.Instance.getPrefsPrefix()+"ShootIndex_"+selectedCarIndex.ToString()+", upgIndex: "+c);
-			PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix()+"ShootIndex_"+selectedCarIndex.ToString(), c);
+			Debug.Log(VehicleList.Instance.getPrefsPrefix()+"ShootIndex_"+selectedCarIndex.ToString()+", upgIndex: "+currentForceUpgradeIndex);
+			PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix()+"ShootIndex_"+selectedCarIndex.ToString(), currentForceUpgradeIndex);
 			MenuHandlerMainMenu.Instance.playerCoins -= priceShootForce[selectedCarIndex];
 			playerCash = MenuHandlerMainMenu.Instance.playerCoins;
 			PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix()+"PlayerCoins", playerCash);
@@ -171,10 +169,9 @@ public class TankUpgradeHandler : MonoBehaviour {
 
 	public void UpgradeAimSpeed () {
 		if (playerCash >= priceAimSpeed[selectedCarIndex] && currentAimSpeedUpgradeIndex < maxUpgrades) {
-			int c = currentAimSpeedUpgradeIndex + 1;
 			currentAimSpeedUpgradeIndex += 1;
-			Debug.Log(VehicleList.Instance.getPrefsPrefix()+"AimIndex_"+selectedCarIndex.ToString()+", upgIndex: "+c);
-			PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix()+"AimIndex_"+selectedCarIndex.ToString(), c);
+			Debug.Log(VehicleList.Instance.getPrefsPrefix()+"AimIndex_"+selectedCarIndex.ToString()+", upgIndex: "+currentAimSpeedUpgradeIndex);
+			PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix()+"AimIndex_"+selectedCarIndex.ToString(), currentAimSpeedUpgradeIndex);
 			MenuHandlerMainMenu.Instance.playerCoins -= priceAimSpeed[selectedCarIndex];
 			playerCash = MenuHandlerMainMenu.Instance.playerCoins;
 			PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix()+"PlayerCoins", playerCash);

@@ -41,8 +41,7 @@ public class TuningHandler : BMBSingleton<TuningHandler> {
 	{
 		// The flying target glides toward the chosen part at speed units per second; with speed 3
 		// and 60 fps it moves 0.05 units a frame.
-		var t = speed*Time.deltaTime;
-		flyingTarget.position = Vector3.MoveTowards(flyingTarget.position,currentTargetPart.position,t);
+		flyingTarget.position = Vector3.MoveTowards(flyingTarget.position,currentTargetPart.position,speed*Time.deltaTime);
 
 		if (switchingCam)
 		{

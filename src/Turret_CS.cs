@@ -215,7 +215,6 @@ public class Turret_CS : MonoBehaviour
 	 */
 	void FindPlayerTarget ()
 	{
-		SAICSmartAICar ai = transform.root.GetComponent<SAICSmartAICar> ();
 		if (playerObject != null) {
 			// Squared distances skip the square root, so the limit is squared too: a range of 40
 			// compares against 1600.

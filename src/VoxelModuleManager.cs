@@ -147,10 +147,9 @@ public class VoxelModuleManager : MonoBehaviour
         // Both lookups need tags named from moduleType, such as "AmmoCamTarget" and "AmmoModule",
         // on the current vehicle.
         Transform camTarg = GameObject.FindGameObjectWithTag(camTargetTag).transform;
-        Transform currentModuleTransform = GameObject.FindGameObjectWithTag(moduleTag).transform;
+        currentModuleTransform = GameObject.FindGameObjectWithTag(moduleTag).transform;
 
         moduleCamera.GetComponent<SmootherFollow>().target = camTarg;
-        this.currentModuleTransform = currentModuleTransform;
 
         activeModuleName = moduleType;
     }

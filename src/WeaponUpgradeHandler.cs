@@ -308,11 +308,10 @@ public class WeaponUpgradeHandler : MonoBehaviour
             currentAimUpgradeIndex < maxUpgrades)
         {
             //Level up
-            int _upgIndex = currentAimUpgradeIndex + 1;
             currentAimUpgradeIndex++;
 
-            Debug.Log(VehicleList.Instance.getPrefsPrefix() + "AimSpeedIndex_" + selectedCarIndex.ToString() + ", upgIndex: " + _upgIndex);
-            PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "AimSpeedIndex_" + selectedCarIndex.ToString(), _upgIndex);
+            Debug.Log(VehicleList.Instance.getPrefsPrefix() + "AimSpeedIndex_" + selectedCarIndex.ToString() + ", upgIndex: " + currentAimUpgradeIndex);
+            PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "AimSpeedIndex_" + selectedCarIndex.ToString(), currentAimUpgradeIndex);
 
             //Update Cash
             MenuHandlerMainMenu.Instance.playerCoins -= priceAimSpeed[selectedCarIndex];
@@ -331,11 +330,10 @@ public class WeaponUpgradeHandler : MonoBehaviour
             currentDamageUpgradeIndex < maxUpgrades)
         {
             //Level up
-            int _upgIndex = currentDamageUpgradeIndex + 1;
             currentDamageUpgradeIndex++;
 
-            Debug.Log(VehicleList.Instance.getPrefsPrefix() + "DamageIndex_" + selectedCarIndex.ToString() + ", upgIndex: " + _upgIndex);
-            PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "DamageIndex_" + selectedCarIndex.ToString(), _upgIndex);
+            Debug.Log(VehicleList.Instance.getPrefsPrefix() + "DamageIndex_" + selectedCarIndex.ToString() + ", upgIndex: " + currentDamageUpgradeIndex);
+            PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "DamageIndex_" + selectedCarIndex.ToString(), currentDamageUpgradeIndex);
 
             //Update Cash
             MenuHandlerMainMenu.Instance.playerCoins -= priceDamage[selectedCarIndex];
@@ -353,11 +351,10 @@ public class WeaponUpgradeHandler : MonoBehaviour
             currentAmmoUpgradeIndex < maxUpgrades)
         {
             //Level up
-            int _upgIndex = currentAmmoUpgradeIndex + 1;
             currentAmmoUpgradeIndex++;
 
-            Debug.Log(VehicleList.Instance.getPrefsPrefix() + "AmmoIndex_" + selectedCarIndex.ToString() + ", upgIndex: " + _upgIndex);
-            PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "AmmoIndex_" + selectedCarIndex.ToString(), _upgIndex);
+            Debug.Log(VehicleList.Instance.getPrefsPrefix() + "AmmoIndex_" + selectedCarIndex.ToString() + ", upgIndex: " + currentAmmoUpgradeIndex);
+            PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "AmmoIndex_" + selectedCarIndex.ToString(), currentAmmoUpgradeIndex);
 
             //Update Cash
             MenuHandlerMainMenu.Instance.playerCoins -= priceAmmo[selectedCarIndex];
@@ -375,11 +372,10 @@ public class WeaponUpgradeHandler : MonoBehaviour
             currentRangeUpgradeIndex < maxUpgrades)
         {
             //Level up
-            int _upgIndex = currentRangeUpgradeIndex + 1;
             currentRangeUpgradeIndex++;
 
-            Debug.Log(VehicleList.Instance.getPrefsPrefix() + "RangeIndex_" + selectedCarIndex.ToString() + ", upgIndex: " + _upgIndex);
-            PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "RangeIndex_" + selectedCarIndex.ToString(), _upgIndex);
+            Debug.Log(VehicleList.Instance.getPrefsPrefix() + "RangeIndex_" + selectedCarIndex.ToString() + ", upgIndex: " + currentRangeUpgradeIndex);
+            PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "RangeIndex_" + selectedCarIndex.ToString(), currentRangeUpgradeIndex);
 
             //Update Cash
             MenuHandlerMainMenu.Instance.playerCoins -= priceRange[selectedCarIndex];

@@ -82,11 +82,6 @@ namespace UnityEngine
 		public Mesh sharedMesh;
 	}
 
-	public class Projector : Behaviour
-	{
-		public Material material;
-	}
-
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
