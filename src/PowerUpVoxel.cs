@@ -53,21 +53,21 @@ public class PowerUpVoxel : MonoBehaviour {
 			SoundEffects (MenuHandlerGameplay.Instance.blastSFX);
 			explodeParticle.SetActive (true);
 			ALRORIOSingleton<SimulatorManager>.I.gameObject.SendMessage("BombPowerUp",gameObject, SendMessageOptions.DontRequireReceiver);
-			// Random.Range with ints excludes the max, so rofl is 1, 2 or 3 and one branch always
-			// sets pos.
-			int rofl = Random.Range(1, 4);
+			// Random.Range with ints excludes the max, so explosionSide is 1, 2 or 3 and one branch
+			// always sets pos.
+			int explosionSide = Random.Range(1, 4);
 			Vector3 pos = new Vector3(0.0f,0.0f,0.0f);
 			
 			
-			if (rofl == 1) 
+			if (explosionSide == 1) 
 			{
 				pos = transform.position;
 			}
-			else if (rofl == 2) 
+			else if (explosionSide == 2) 
 			{
 				pos = new Vector3(transform.position.x + explosionOffset,transform.position.y,transform.position.z);
 			}
-			else if (rofl == 3) 
+			else if (explosionSide == 3) 
 			{
 				pos = new Vector3(transform.position.x - explosionOffset,transform.position.y,transform.position.z);
 			}

@@ -35,7 +35,7 @@ public class TuningController : MonoBehaviour {
 			string[] finalSet = storedColors.Split(',');
 			// Only the first three fields are read, so a stored alpha would be ignored and fewer
 			// than three fields throws.
-			Color notSelectedCurrenColor = new Color(float.Parse(finalSet[0]), float.Parse(finalSet[1]), float.Parse(finalSet[2]));
+			Color storedColor = new Color(float.Parse(finalSet[0]), float.Parse(finalSet[1]), float.Parse(finalSet[2]));
 			GameObject[] all_chasis = GameObject.FindGameObjectsWithTag("Chasis");
 			r = new Renderer[all_chasis.Length];
 			int index = 0;
@@ -54,7 +54,7 @@ public class TuningController : MonoBehaviour {
 						// chassis keep their own colour.
 						if (m.shader.name == "dorveTia/Car Paint")
 						{
-							m.SetColor("_Color", notSelectedCurrenColor);
+							m.SetColor("_Color", storedColor);
 						}							
 					}
 				}

@@ -93,7 +93,7 @@ public class TuningPart : MonoBehaviour {
 		string storedColors = PlayerPrefs.GetString(VehicleList.Instance.getPrefsPrefix()+"_carIndex_"+carIndex+"_current_color_"+this.gameObject.name);
 		if(storedColors != string.Empty) {
 			string[] finalSet = storedColors.Split(',');
-			Color notSelectedCurrenColor = new Color(float.Parse(finalSet[0]), float.Parse(finalSet[1]), float.Parse(finalSet[2]));
+			Color storedColor = new Color(float.Parse(finalSet[0]), float.Parse(finalSet[1]), float.Parse(finalSet[2]));
 
 			renderers = new Renderer[parts.Length];
 			int index = 0;
@@ -110,7 +110,7 @@ public class TuningPart : MonoBehaviour {
 					{
 						if (m.shader.name == "dorveTia/Car Paint")
 						{
-							m.SetColor("_Color", notSelectedCurrenColor);
+							m.SetColor("_Color", storedColor);
 						}							
 					}
 				}

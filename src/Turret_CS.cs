@@ -65,7 +65,7 @@ public class Turret_CS : MonoBehaviour
 		vdm = trans.root.GetComponent<VoxelDamageManager>();
 		ph = trans.root.GetComponent<PlayerHandler>();
 
-		Transform skid;
+		Transform turret;
 		Scene scene = SceneManager.GetActiveScene();
 		// Arena lookups and the repeating target search run only in scenes with build index above
 		// 1. Otherwise no search is scheduled and target stays as assigned.
@@ -78,8 +78,8 @@ public class Turret_CS : MonoBehaviour
 			if (!isPlayer) {
 				// AI turrets expect a child named "Turret" whose children tagged "TurretUpper"
 				// carry the csGun or csLaserFireController that Update fires.
-				skid = gameObject.transform.FindChild ("Turret").transform;
-				foreach (Transform child in skid) {
+				turret = gameObject.transform.FindChild ("Turret").transform;
+				foreach (Transform child in turret) {
 					if (child.tag == "TurretUpper" && !isLaser)
 						aiGun = child.gameObject.GetComponent<csGun> ();
 					if (child.tag == "TurretUpper" && isLaser)
