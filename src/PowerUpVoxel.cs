@@ -56,7 +56,7 @@ public class PowerUpVoxel : MonoBehaviour {
 			// Random.Range with ints excludes the max, so explosionSide is 1, 2 or 3 and one branch
 			// always sets pos.
 			int explosionSide = Random.Range(1, 4);
-			Vector3 pos = new Vector3(0.0f,0.0f,0.0f);
+			Vector3 pos = Vector3.zero;
 			
 			
 			if (explosionSide == 1) 
