@@ -166,7 +166,7 @@ public class CrashSettingsManager : MonoBehaviour
         oppCountLabelSurvival.text = opponentCountSurvival.ToString();
         spawnDelayLabelSurvival.text = spawnDelaySurvival.ToString();
 
-        difficultyLabel.text = difficultyName[currentDifficultyLevelIndex].ToString();
+        difficultyLabel.text = difficultyName[currentDifficultyLevelIndex];
         // The cash modifier shows as a percentage: 0.8 becomes "80%".
         difficultyDesc.text = "Wave size: " + levelOpponentValues[currentDifficultyLevelIndex].ToString() + ", Cash: " + (cashModifier[currentDifficultyLevelIndex] *100f).ToString() + "%";
     }

@@ -166,7 +166,7 @@ public class MenuHandlerMainMenu : MonoBehaviour {
 				musicOn = true;	
 			} else {
 				if (PlayerPrefs.GetInt (VehicleList.Instance.getPrefsPrefix () + "MusicVolume") == 0) {
-					musicSource.enabled = false;;	
+					musicSource.enabled = false;	
 					//MusicButton
 					musicColors.normalColor = soundOffColor;
 					musicButton.colors = musicColors;
@@ -570,8 +570,8 @@ public class MenuHandlerMainMenu : MonoBehaviour {
 		/// </summary>
 		public void SetSelectedLevel(int levelIndex) {
 			selectedLevel = ALRORIOSingleton<MPLevelManager>.I.mpLevels[levelIndex];
-			selectedLevelTitle.text = ("LEVEL: "+selectedLevel.gameObject.name).ToString();
-			playerStatsHeader.text = ("PLAYER STATS: "+selectedLevel.gameObject.name).ToString();
+			selectedLevelTitle.text = "LEVEL: "+selectedLevel.gameObject.name;
+			playerStatsHeader.text = "PLAYER STATS: "+selectedLevel.gameObject.name;
 			ALRORIOSingleton<MPLevelManager>.I.selectedLevelIndex = levelIndex;
 		}
 		

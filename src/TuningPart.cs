@@ -89,7 +89,7 @@ public class TuningPart : MonoBehaviour {
 		} else {
 			carIndex = PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix()+"CarIndex");
 		}
-		Debug.Log("Applying color values for part "+this.gameObject.name.ToString()+", carIndex: "+carIndex);
+		Debug.Log("Applying color values for part "+this.gameObject.name+", carIndex: "+carIndex);
 		string storedColors = PlayerPrefs.GetString(VehicleList.Instance.getPrefsPrefix()+"_carIndex_"+carIndex+"_current_color_"+this.gameObject.name);
 		if(storedColors != string.Empty) {
 			string[] finalSet = storedColors.Split(',');

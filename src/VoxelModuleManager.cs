@@ -139,7 +139,7 @@ public class VoxelModuleManager : MonoBehaviour
 
         // A saved index past the end of the chosen array throws here; an unrecognised moduleType
         // leaves the previous array in place.
-        moduleNumLabel.text = activeModules[currentModuleIndex].gameObject.name.ToString();
+        moduleNumLabel.text = activeModules[currentModuleIndex].gameObject.name;
 
         string camTargetTag = moduleType + "CamTarget";
         string moduleTag = moduleType + "Module";
@@ -211,7 +211,7 @@ public class VoxelModuleManager : MonoBehaviour
         PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "_" + activeModuleName + "Module", currentModuleIndex);
         Debug.Log("Setting " + VehicleList.Instance.getPrefsPrefix() + "_" + activeModuleName + "Module, index value: " + currentModuleIndex);
 
-        moduleNumLabel.text = currentSpawnedModule.gameObject.name.ToString();
+        moduleNumLabel.text = currentSpawnedModule.gameObject.name;
     }
 
     public void PrevActiveModule()
@@ -255,7 +255,7 @@ public class VoxelModuleManager : MonoBehaviour
         PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "_" + activeModuleName + "Module", currentModuleIndex);
         Debug.Log("Setting " + VehicleList.Instance.getPrefsPrefix() + "_" + activeModuleName + "Module, index value: " + currentModuleIndex);
 
-        moduleNumLabel.text = currentSpawnedModule.gameObject.name.ToString();
+        moduleNumLabel.text = currentSpawnedModule.gameObject.name;
     }
 
     /// <summary>
