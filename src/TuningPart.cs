@@ -46,23 +46,23 @@ public class TuningPart : MonoBehaviour {
 		int childCount = transform.childCount;
 		parts = new GameObject[childCount];
 		
-		int cc = 0;
+		int partIndex = 0;
 		foreach (Transform child in transform) {
-			parts[cc] = child.gameObject;
+			parts[partIndex] = child.gameObject;
 			child.gameObject.SetActive(false);
 			// The saved index wins; otherwise the first child is shown only when firstPartEnabled
 			// is set.
-			if (finalPartSetIndex == cc) { //turn on active part from Pref cc = each child of transform
+			if (finalPartSetIndex == partIndex) { //turn on active part from Pref
 				Debug.Log("Setting "+child.gameObject.name+" as active part due to Prefs Part Index value: "+finalPartSetIndex);
 				child.gameObject.SetActive(true);
 				currentActivePart = child.gameObject;
-				activePartIndex = cc;
-			} else if (firstPartEnabled && cc == 0) {
+				activePartIndex = partIndex;
+			} else if (firstPartEnabled && partIndex == 0) {
 				child.gameObject.SetActive(true);
 				currentActivePart = child.gameObject;
-				activePartIndex = cc;
+				activePartIndex = partIndex;
 			}
-			cc += 1;
+			partIndex += 1;
 		}
 
 		// CheckPrefs must run after parts is filled, since it indexes into parts.
@@ -71,12 +71,12 @@ public class TuningPart : MonoBehaviour {
 
 		// Re-enables the owned part in case CheckPrefs turned off child 0 while it was the owned
 		// one.
-		int ccc = 0;
+		int childIndex = 0;
 		foreach (Transform child in transform) {
-			if (ccc == oldActivePartIndex) {
+			if (childIndex == oldActivePartIndex) {
 				child.gameObject.SetActive(true);
 			}
-			ccc += 1;
+			childIndex += 1;
 		}
 
 		ApplyColorValues();
@@ -207,16 +207,16 @@ public class TuningPart : MonoBehaviour {
 			currentActivePart.SetActive(true);
 		}
 
-		int cc = 0;
+		int childIndex = 0;
 		foreach (Transform child in transform) {
-			if (firstPartEnabled && cc == 0 && activePartIndex == 999) {
+			if (firstPartEnabled && childIndex == 0 && activePartIndex == 999) {
 				child.gameObject.SetActive(true);
 			}
 			if (child.gameObject.activeInHierarchy) {
 				currentActivePart = child.gameObject;
-				activePartIndex = cc;
+				activePartIndex = childIndex;
 			}
-			cc += 1;
+			childIndex += 1;
 		}
 	}
 }
